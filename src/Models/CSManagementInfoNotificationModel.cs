@@ -1,0 +1,106 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Runtime.InteropServices;
+
+namespace WX_CX200.Models
+{
+    /// <summary>
+    /// Notification 0xA1: code, CS number, detection status, 3 bytes.
+    /// </summary>
+    public class CSManagementInfoNotificationModel : INotificationModel
+    {
+        #region プロパティ
+
+        /// <summary>
+        /// CS番号
+        /// </summary>
+        /// <value></value>
+        public byte CSNo { set; get; }
+
+        /// <summary>
+        /// PHSの移行検出ステータス
+        /// </summary>
+        /// <value></value>
+        public byte PHSDetectionStatus { set; get; }
+        #endregion プロパティ
+
+        #region コマンド/レスポンスコード
+        /// <summary>
+        /// コマンド/レスポンスコード
+        /// </summary>
+        /// <value></value>
+        public byte Code
+        {
+            get
+            {
+                // The loop picks the first notification in its list with this code, so this code
+                // must not repeat in that list.
+                return 0xA1;
+            }
+        }
+        #endregion コマンド/レスポンスコード
+
+        #region メソッド
+
+        /// <summary>
+        /// 受信データ解析
+        /// </summary>
+        /// <param name="_recvData">受信データ</param>
+        /// <returns>成功時：true 失敗時：false</returns>
+        public bool Parse(byte[] _recvData)
+        {
+            bool ret = false;
+            try
+            {
+                // Both reads are in range once Validate has confirmed 3 bytes.
+                CSNo = _recvData[1];
+                PHSDetectionStatus = _recvData[2];
+                ret = true;
+            }
+            catch (System.Exception exp)
+            {
+                // On failure false is returned, but the loop does not check it.
+                Trace.WriteLine(exp.StackTrace);
+            }
+            return ret;
+        }
+
+        /// <summary>
+        /// 受信データ妥当性チェック
+        /// </summary>
+        /// <param name="_recvData">受信データ</param>
+        /// <returns>妥当：true 妥当ではない：false</returns>
+        /// <remarks>
+        /// 妥当：true 妥当ではない：false
+        /// </remarks>
+        public bool Validate(byte[] _recvData)
+        {
+            if (_recvData == null)
+            {
+                return false;
+            }
+
+            // FW仕様から受信データサイズ計算
+            var resDataSize =
+                Marshal.SizeOf(Code) +
+                Marshal.SizeOf(CSNo) +
+                Marshal.SizeOf(PHSDetectionStatus);
+
+            // 受信データサイズチェック
+            if (_recvData.Count() != resDataSize)
+            {
+                return false;
+            }
+
+            // Code一致チェック
+            if (Code != _recvData[0])
+            {
+                return false;
+            }
+
+            return true;
+        }
+        #endregion メソッド
+    }
+}

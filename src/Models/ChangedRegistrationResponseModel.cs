@@ -1,0 +1,91 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Runtime.InteropServices;
+using WX_CX200.Modules;
+
+namespace WX_CX200.Models
+{
+    //=========================================================================
+    /// <summary>
+    /// 登録変更（0xC9）通知
+    /// </summary>
+    public class ChangedRegistrationResponseModel : IResponseModel
+    {
+        //=====================================================================
+        /// <summary>処理結果</summary>
+        public byte Result
+        {
+            get;
+            set;
+        }
+        //=====================================================================
+
+        //---------------------------------------------------------------------
+        /// <summary>
+        /// コマンド種別
+        /// </summary>
+        //---------------------------------------------------------------------
+        public byte Code
+        {
+            get
+            {
+                return (byte)EnumValue.eResponseCode.ChangedRegistration;
+            }
+        }
+
+        //---------------------------------------------------------------------
+        /// <summary>
+        /// 応答データのパース
+        /// </summary>
+        /// <param name="_recvData">応答データ</param>
+        /// <returns>成否</returns>
+        //---------------------------------------------------------------------
+        public bool Parse(byte[] _recvData)
+        {
+            // Parse returns false instead of throwing when the frame is too short for the result
+            // offset.
+            bool ret = false;
+            try
+            {
+                // 処理結果を取得
+                Result = _recvData[(int)EnumValue.eResponsePos.ChangedRegistration_Result];
+                ret = true;
+            }
+            catch (Exception err)
+            {
+                Trace.WriteLine(err.StackTrace);
+            }
+            return ret;
+        }
+
+        //---------------------------------------------------------------------
+        /// <summary>
+        /// 入力データは規定バイト数を満たしているか、開始コマンドは正しいかをチェックする
+        /// </summary>
+        /// <param name="_recvData">受信データ</param>
+        /// <returns>検証結果</returns>
+        //---------------------------------------------------------------------
+        public bool Validate(byte[] _recvData)
+        {
+            if (_recvData == null)
+            {
+                return false;
+            }
+
+            // The expected length is 2 bytes: the code and the result.
+            int length = Marshal.SizeOf(Code) + Marshal.SizeOf(Result);
+            if (_recvData.Count() != length)
+            {
+                return false;
+            }
+
+            // The first byte must be this class's code.
+            if (Code != _recvData[0])
+            {
+                return false;
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,90 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using System.Runtime.InteropServices;
+using WX_CX200.Modules;
+
+namespace WX_CX200.Models
+{
+    //=========================================================================
+    /// <summary>
+    /// バージョンアップ終了通知（0xD4）レスポンス
+    /// </summary>
+    public class EndVersionUpResponseModel : IResponseModel
+    {
+        //=====================================================================
+        /// <summary>処理結果</summary>
+        public byte Result
+        {
+            get;
+            set;
+        }
+        //=====================================================================
+
+        //---------------------------------------------------------------------
+        /// <summary>
+        /// コマンド種別
+        /// </summary>
+        //---------------------------------------------------------------------
+        public byte Code
+        {
+            get
+            {
+                return (byte)EnumValue.eResponseCode.EndVersionUp;
+            }
+        }
+
+        //---------------------------------------------------------------------
+        /// <summary>
+        /// 応答データのパース
+        /// </summary>
+        /// <param name="_recvData">応答データ</param>
+        /// <returns>成否</returns>
+        //---------------------------------------------------------------------
+        public bool Parse(byte[] _recvData)
+        {
+            // A frame that is too short makes Parse return false, with the result left unchanged.
+            bool ret = false;
+            try
+            {
+                // 処理結果を取得
+                Result = _recvData[(int)EnumValue.eResponsePos.EndVersionUp_Result];
+                ret = true;
+            }
+            catch (Exception err)
+            {
+                System.Diagnostics.Trace.WriteLine(err.StackTrace);
+            }
+            return ret;
+        }
+
+        //---------------------------------------------------------------------
+        /// <summary>
+        /// 入力データは規定バイト数を満たしているか、開始コマンドは正しいかをチェックする
+        /// </summary>
+        /// <param name="_recvData">受信データ</param>
+        /// <returns>検証結果</returns>
+        //---------------------------------------------------------------------
+        public bool Validate(byte[] _recvData)
+        {
+            if (_recvData == null)
+            {
+                return false;
+            }
+
+            // The response must be exactly 2 bytes, the code and the result.
+            int length = Marshal.SizeOf(Code) + Marshal.SizeOf(Result);
+            if (_recvData.Count() != length)
+            {
+                return false;
+            }
+
+            // A leading byte for another response code is rejected, so Parse is never run on it.
+            if (Code != _recvData[0])
+            {
+                return false;
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.ComponentModel;
+
+namespace WX_CX200.Models
+{
+    /// <summary>
+    /// 管理通知-CSポート情報データ通知
+    /// </summary>
+    public class MngCSPortInfoDataModel : INotifyPropertyChanged
+    {
+        #region 定数定義
+
+        /// <summary>
+        /// 初期化データ長
+        /// </summary>
+        public const int DATALEN = 1;
+
+        #endregion
+
+        #region CSポート状態
+        /// <summary>
+        /// The whole message is this single byte.
+        /// </summary>
+        public byte CSPortStatus { get; set; }
+        #endregion
+
+        #region コンストラクタ
+
+        /// <summary>
+        /// CSポート情報データの初期化
+        /// </summary>
+        public MngCSPortInfoDataModel()
+        {
+            this.Initialize();
+        }
+
+        #endregion
+
+        #region メソッド定義
+
+        /// <summary>
+        /// データの初期化
+        /// </summary>
+        public void Initialize()
+        {
+            this.CSPortStatus = 0;
+        }
+
+        /// <summary>
+        /// バイトデータ解析
+        /// </summary>
+        /// <param name="data">データ</param>
+        /// <returns>結果</returns>
+        public bool ParseData(byte[] data)
+        {
+            // An empty array returns false and keeps the previous value. A null array throws, and
+            // bytes after the first are ignored.
+            if (data.Length < MngCSPortInfoDataModel.DATALEN)
+            {
+                // データ長がシステムサイズと異なる
+                return false;
+            }
+
+            this.CSPortStatus = data[0];
+
+            return true;
+        }
+
+        /// <summary>
+        /// byte[]型に変換する 
+        /// </summary>
+        public byte[] ToByte()
+        {
+            // Always exactly one byte, so parsing and then converting reproduces the first input
+            // byte.
+            List<byte> cMsgSysInfoData = new List<byte>
+            {
+                this.CSPortStatus
+            };
+
+            return cMsgSysInfoData.ToArray();
+        }
+
+        #endregion
+
+        #region イベント
+
+        /// <summary>
+        /// プロパティ変更通知
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
+        /// <summary>
+        /// プロパティ変更通知を伝搬する為のメソッド
+        /// </summary>
+        /// <param name="name">プロパティ名</param>
+        private void OnPropertyChanged(string name)
+        {
+            if (this.PropertyChanged != null)
+            {
+                this.PropertyChanged(this, new PropertyChangedEventArgs(name));
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,221 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.ComponentModel;
+
+namespace WX_CX200.Models
+{
+    public class SettingDataModel : INotifyPropertyChanged
+    {
+        private static SettingDataModel instance;
+
+        public SetSystemSettingDataModel SystemSetting { get; set; }
+
+        public List<SetLineInControlInfoDataModel> LineInInfoLst { get; set; }
+
+        public List<SetLineOutControlInfoDataModel> LineOutInfoLst { get; set; }
+
+        public List<SetCSInfoDataModel> CSInfoLst { get; set; }
+
+        public List<SetIncomInfoDataModel> IncomInfoLst { get; set; }
+
+        public static SettingDataModel Instance
+        {
+            get
+            {
+                if(instance == null)
+                {
+                    instance = new SettingDataModel();
+                }
+                return instance;
+            }
+        }
+
+        private readonly int LISTMAX_LineInInfo = 3;
+        private readonly int LISTMAX_LineOutInfo = 3;
+
+        private SettingDataModel()
+        { 
+            /* 初期化 */
+            initialize(); 
+        }
+
+        private void initialize()
+        {
+            SystemSetting = new SetSystemSettingDataModel();
+
+            LineInInfoLst = new List<SetLineInControlInfoDataModel>();
+            // The counts here match the loops in ParseData, so ToByte gives the same length before
+            // and after a successful parse.
+            for (int lineIndex = 0; lineIndex < LISTMAX_LineInInfo; ++lineIndex)
+            {
+                LineInInfoLst.Add(new SetLineInControlInfoDataModel());
+            }
+
+            LineOutInfoLst = new List<SetLineOutControlInfoDataModel>();
+            for (int lineIndex = 0; lineIndex < LISTMAX_LineOutInfo; ++lineIndex)
+            {
+                LineOutInfoLst.Add(new SetLineOutControlInfoDataModel());
+            }
+
+            CSInfoLst = new List<SetCSInfoDataModel>();
+            for (int csIndex = 0; csIndex < Define.CS_MAX_ID; ++csIndex)
+            {
+                CSInfoLst.Add(new SetCSInfoDataModel());
+            }
+
+            IncomInfoLst = new List<SetIncomInfoDataModel>();
+            for (int incomIndex = 0; incomIndex < Define.INCOM_MAX_ID; ++incomIndex)
+            {
+                IncomInfoLst.Add(new SetIncomInfoDataModel());
+            }
+        }
+
+        /// <summary>
+        /// byte配列からデータを生成する
+        /// </summary>
+        /// <param name="data">byte配列</param>
+        public bool ParseData(byte[] data)
+        {
+            int index = 0;
+            bool ret = true;
+            /* System情報 */
+            ret &= SystemSetting.ParseData(data.Skip(index).Take(3).ToArray());
+            index += 3;
+            if(!ret)
+            {
+                return ret;
+            }
+           
+            /* LineIn情報 */
+            LineInInfoLst.Clear();
+            for (int lineIndex = 0; lineIndex < 3; ++lineIndex)
+            {
+                SetLineInControlInfoDataModel tmp = new SetLineInControlInfoDataModel();
+                // A short array is not rejected here, because Take simply yields fewer bytes.
+                ret &= tmp.ParseData(data.Skip(index).Take(2).ToArray());
+                index += 2;
+                if (!ret)
+                {
+                    return ret;
+                }
+
+                LineInInfoLst.Add(tmp);
+            }
+
+            /* LineOut情報 */
+            LineOutInfoLst.Clear();
+            for (int lineIndex = 0; lineIndex < 3; ++lineIndex)
+            {
+                SetLineOutControlInfoDataModel tmp = new SetLineOutControlInfoDataModel();
+                ret &= tmp.ParseData(data.Skip(index).Take(1).ToArray());
+                index += 1;
+                if (!ret)
+                {
+                    return ret;
+                }
+
+                LineOutInfoLst.Add(tmp);
+            }
+
+            /* CS情報 */
+            CSInfoLst.Clear();
+            for (int csIndex = 0; csIndex < Define.CS_MAX_ID; ++csIndex)
+            {
+                SetCSInfoDataModel tmp = new SetCSInfoDataModel();
+                ret &= tmp.ParseData(data.Skip(index).Take(33).ToArray());
+                index += 33;
+                if (!ret)
+                {
+                    return ret;
+                }
+
+                CSInfoLst.Add(tmp);
+            }
+
+            /* 入力品種情報 */
+            IncomInfoLst.Clear();
+            for (int incomIndex = 0; incomIndex < Define.INCOM_MAX_ID; ++incomIndex)
+            {
+                SetIncomInfoDataModel tmp = new SetIncomInfoDataModel();
+                ret &= tmp.ParseData(data.Skip(index).Take(38).ToArray());
+                index += 38;
+                if (!ret)
+                {
+                    return ret;
+                }
+
+                IncomInfoLst.Add(tmp);
+            }
+
+            return true;
+        }
+
+        /// <summary>
+        /// クラスのデータすべてをbyte配列に変換する
+        /// </summary>
+        /// <returns>byte配列</returns>
+        public byte[] ToByte()
+        {
+            // The order must match ParseData exactly, or the bytes read back land in the wrong
+            // fields.
+            List<byte> ret = new List<byte>();
+
+            ret.AddRange(SystemSetting.ToByte());
+
+            // The output length follows the current list counts, so Clear followed by a failed
+            // parse yields a shorter block.
+            foreach (var info in LineInInfoLst)
+            {
+                ret.AddRange(info.ToByte());
+            }
+
+            foreach (var info in LineOutInfoLst)
+            {
+                ret.AddRange(info.ToByte());
+            }
+
+            foreach (var info in CSInfoLst)
+            {
+                ret.AddRange(info.ToByte());
+            }
+
+            foreach (var info in IncomInfoLst)
+            {
+                ret.AddRange(info.ToByte());
+            }
+
+            return ret.ToArray();
+        }
+
+        public void SetSkipDummyData()
+        {
+            // Writes the same five fixed values into every input entry, so DectId must hold at
+            // least five elements.
+            foreach (var info in IncomInfoLst)
+            {
+                info.DectId[0] = 18;
+                info.DectId[1] = 35;
+                info.DectId[2] = 52;
+                info.DectId[3] = 69;
+                info.DectId[4] = 86;
+            }
+        }
+
+        #region label
+
+        #region event
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        #endregion
+
+        private void OnPropertyChanged(string name)
+        {
+            if (this.PropertyChanged != null) this.PropertyChanged(this, new PropertyChangedEventArgs(name));
+        }
+
+        #endregion
+
+    }
+}
