@@ -74,9 +74,10 @@ namespace WX_CX200.Models
 
             com = new SerialPort();
             
-            // The settings are fixed here: COM5, 115200 baud, 8N1, no flow control, 500 ms read
-            // timeout and 5000 ms write timeout. SerialCommunicationParameter is not used.
-            com.PortName = "COM5";
+            // The port comes from AppConfigModel.DebugSerialPort; the rest is fixed here: 115200
+            // baud, 8N1, no flow control, 500 ms read timeout and 5000 ms write timeout.
+            // SerialCommunicationParameter is not used.
+            com.PortName = AppConfigModel.Instance.DebugSerialPort;
             com.BaudRate = 115200;
             com.Parity = Parity.None;
             com.DataBits = 8;

@@ -1,0 +1,100 @@
+using System;
+using System.IO;
+using System.Linq;
+using WX_CX200.Models;
+using WX_CX200.Modules;
+using Xunit;
+
+namespace WX_CX200.Tests
+{
+    [Collection("Service")]
+    public class TelegramBufferTests
+    {
+        private static byte[] ReadAll(ReceiveTelegramBufferModel recv, byte[] frames, out int count)
+        {
+            recv.SetReciveData(frames.Length, frames);
+            // The receiver takes one block per call, as the sequence loop feeds it.
+            for (int i = 0; i < 20; i++) recv.SetReciveData(0, new byte[0]);
+            count = recv.GetTelegramCount;
+            return recv.GetTelegData();
+        }
+
+        [Fact]
+        public void ShortTelegramIsFramedAndReadBack()
+        {
+            var frame = new SendTelegramBufferModel().SetSendData(new byte[] { 0x91 });
+            Assert.Equal(new byte[] { 0x04, 0x00, 0x01, 0x01, 0x91, 0x95 }, frame);
+            Assert.Equal(new byte[] { 0x91 }, ReadAll(new ReceiveTelegramBufferModel(), frame, out _));
+        }
+
+        [Fact]
+        public void LongTelegramIsSplitIntoBlocksAndJoinedAgain()
+        {
+            var data = Enumerable.Range(0, 2500).Select(i => (byte)(i * 7)).ToArray();
+            var frames = new SendTelegramBufferModel().SetSendData(data);
+            Assert.Equal(2500 + 3 * 5, frames.Length);
+            Assert.Equal(3, frames[3]);
+            Assert.Equal(data, ReadAll(new ReceiveTelegramBufferModel(), frames, out int count));
+            Assert.Equal(1, count);
+        }
+
+        [Fact]
+        public void FrameWithBadXorIsDropped()
+        {
+            var bad = new SendTelegramBufferModel().SetSendData(new byte[] { 0xCE, 0x00 });
+            bad[bad.Length - 1] ^= 0xFF;
+            Assert.Null(ReadAll(new ReceiveTelegramBufferModel(), bad, out int count));
+            Assert.Equal(0, count);
+        }
+    }
+
+    [Collection("Service")]
+    public class AppConfigTests
+    {
+        [Fact]
+        public void MissingFileIsWrittenWithDefaultsAndCorruptFileIsReplaced()
+        {
+            var file = AppConfigModel.Instance.GetConfigFileName();
+            if (File.Exists(file)) File.Delete(file);
+
+            Assert.True(AppConfigModel.Instance.LoadSettingFile());
+            Assert.True(File.Exists(file));
+            Assert.Contains("<ComType>USB</ComType>", File.ReadAllText(file));
+            Assert.Contains("<DebugEthernetPort>12000</DebugEthernetPort>", File.ReadAllText(file));
+
+            File.WriteAllText(file, "<AppConfig><ComType>");
+            Assert.True(AppConfigModel.Instance.LoadSettingFile());
+            Assert.Contains("<ComType>USB</ComType>", File.ReadAllText(file));
+
+            File.WriteAllText(file, File.ReadAllText(file).Replace("<ComType>USB</ComType>", "<ComType>Ether</ComType>"));
+            Assert.True(AppConfigModel.Instance.LoadSettingFile());
+            Assert.Equal("Ether", AppConfigModel.Instance.ComType);
+        }
+    }
+
+    public class DebugLoggerTests
+    {
+        [Fact]
+        public void WritesOnlyAtOrAboveTheSetLevel()
+        {
+            var root = Path.Combine(Path.GetTempPath(), "wx_cx200_log_" + Guid.NewGuid().ToString("N"));
+            var log = DebugLogger.Instance;
+            log.LoggingRootPath = root;
+            log.SetLogLevel(DebugLogger.LogLevel.WARN);
+            log.LoggingStart();
+            log.WriteDebugLog("debug-line");
+            log.WriteInfoLog("info-line");
+            log.WriteLog(DebugLogger.LogLevel.WARN, "Origin.Method", "warn-line");
+            log.WriteErrorLog("error-line");
+            log.LoggingStop();
+            log.WriteErrorLog("after-stop");
+
+            var text = string.Concat(Directory.GetFiles(Path.Combine(root, Define.LOG_DIR)).Select(File.ReadAllText));
+            Assert.DoesNotContain("debug-line", text);
+            Assert.DoesNotContain("info-line", text);
+            Assert.Contains("[WARN] Origin.Method warn-line", text);
+            Assert.Contains("[ERROR]", text);
+            Assert.DoesNotContain("after-stop", text);
+        }
+    }
+}
