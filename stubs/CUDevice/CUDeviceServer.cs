@@ -14,7 +14,6 @@ public class CUDeviceServer : IDisposable
     private readonly List<byte> codes = new();
     private TcpListener listener;
     private volatile Conn conn;
-    private DateTime refuseUntil = DateTime.MinValue;
     private Timer monitorTimer;
     private Conn monitorConn;
     private int monitorGen, incomCheckGen, csCheckGen;
@@ -28,6 +27,8 @@ public class CUDeviceServer : IDisposable
     public bool Answer { get; set; } = true;
     /// <summary>SendLog: announce all records but send only the first AE notification.</summary>
     public bool StallLog { get; set; }
+    /// <summary>Version-up: the next data chunk arrives with a flipped byte (a transmission error).</summary>
+    public bool CorruptNextChunk { get; set; }
     /// <summary>The device state; lock it when read from another thread.</summary>
     public CUState State { get; } = new CUState();
     /// <summary>Command codes received, in order (a copy).</summary>
@@ -77,7 +78,6 @@ public class CUDeviceServer : IDisposable
         {
             TcpClient c;
             try { c = l.AcceptTcpClient(); } catch { return; }
-            if (DateTime.UtcNow < refuseUntil) { c.Close(); continue; }   // "rebooting"
             var nc = new Conn { Client = c, Stream = c.GetStream() };
             var old = conn;
             conn = nc;
@@ -208,8 +208,9 @@ public class CUDeviceServer : IDisposable
                         outs.Add(new byte[] { 0xAB, no, st, r });
                         break;
                     }
-                case 0x8B: outs.Add(new byte[] { 0xCD, R(IncomOk(no), () => s.Incom[no - 1].Name = Bytes(2, 32)) }); break;
-                case 0x8C: outs.Add(new byte[] { 0xCE, R(CSOk(no), () => s.CS[no - 1].Name = Bytes(2, 32)) }); break;
+                // A name that does not fit its 32 bytes makes the telegram longer: refused.
+                case 0x8B: outs.Add(new byte[] { 0xCD, R(IncomOk(no) && t.Length == 34, () => s.Incom[no - 1].Name = Bytes(2, 32)) }); break;
+                case 0x8C: outs.Add(new byte[] { 0xCE, R(CSOk(no) && t.Length == 34, () => s.CS[no - 1].Name = Bytes(2, 32)) }); break;
                 case 0x8D:
                     {
                         var recs = s.Log.Select(l => l.ToBytes()).ToList();
@@ -258,7 +259,10 @@ public class CUDeviceServer : IDisposable
                         break;
                     }
                 case 0x9A: outs.Add(new byte[] { 0xC6, R(no <= 2, () => s.DNR = no) }); break;
-                case 0x9B: outs.Add(new byte[] { 0xD2, R(s.VupStarted, () => s.VupData.AddRange(t.Skip(1))) }); break;
+                case 0x9B:
+                    if (CorruptNextChunk && t.Length > 1) { t[1] ^= 0xFF; CorruptNextChunk = false; }
+                    outs.Add(new byte[] { 0xD2, R(s.VupStarted, () => s.VupData.AddRange(t.Skip(1))) });
+                    break;
                 case 0x9C:
                     {
                         bool ok = s.VupStarted && s.VupData.Count == s.VupSize
@@ -305,10 +309,11 @@ public class CUDeviceServer : IDisposable
         Send(c, new byte[] { (byte)(incom ? 0xD0 : 0xCF) });
     }
 
-    /// <summary>After a CU/CS version-up: drop the link and refuse connections for ~2 s.</summary>
+    /// <summary>After a CU/CS version-up: drop the link and take no connections for ~2 s.</summary>
     private void Reboot(Conn c, byte unit)
     {
-        refuseUntil = DateTime.UtcNow.AddSeconds(2);
+        lock (sync) { listener?.Stop(); listener = null; }
+        After(2000, Start);
         if (unit == 2) LoaderMode = false;
         lock (State) { State.RegisteredStatus = 0; State.LivingCheckIncom = State.LivingCheckCS = 0; incomCheckGen++; csCheckGen++; }
         StopMonitor();

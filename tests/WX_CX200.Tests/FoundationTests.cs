@@ -7,7 +7,6 @@ using Xunit;
 
 namespace WX_CX200.Tests
 {
-    [Collection("Service")]
     public class TelegramBufferTests
     {
         private static byte[] ReadAll(ReceiveTelegramBufferModel recv, byte[] frames, out int count)
@@ -51,24 +50,38 @@ namespace WX_CX200.Tests
     [Collection("Service")]
     public class AppConfigTests
     {
+        private readonly ServiceFixture _Fixture;
+
+        public AppConfigTests(ServiceFixture fixture)
+        {
+            _Fixture = fixture;
+        }
+
         [Fact]
         public void MissingFileIsWrittenWithDefaultsAndCorruptFileIsReplaced()
         {
             var file = AppConfigModel.Instance.GetConfigFileName();
-            if (File.Exists(file)) File.Delete(file);
+            try
+            {
+                // With no file (or a broken one) the settings in use are written out.
+                File.Delete(file);
+                Assert.True(AppConfigModel.Instance.LoadSettingFile());
+                Assert.Contains("<ComType>Ether</ComType>", File.ReadAllText(file));
 
-            Assert.True(AppConfigModel.Instance.LoadSettingFile());
-            Assert.True(File.Exists(file));
-            Assert.Contains("<ComType>USB</ComType>", File.ReadAllText(file));
-            Assert.Contains("<DebugEthernetPort>12000</DebugEthernetPort>", File.ReadAllText(file));
+                File.WriteAllText(file, "<AppConfig><ComType>");
+                Assert.True(AppConfigModel.Instance.LoadSettingFile());
+                Assert.Contains("<ComType>Ether</ComType>", File.ReadAllText(file));
 
-            File.WriteAllText(file, "<AppConfig><ComType>");
-            Assert.True(AppConfigModel.Instance.LoadSettingFile());
-            Assert.Contains("<ComType>USB</ComType>", File.ReadAllText(file));
-
-            File.WriteAllText(file, File.ReadAllText(file).Replace("<ComType>USB</ComType>", "<ComType>Ether</ComType>"));
-            Assert.True(AppConfigModel.Instance.LoadSettingFile());
-            Assert.Equal("Ether", AppConfigModel.Instance.ComType);
+                File.WriteAllText(file, File.ReadAllText(file).Replace("<ComType>Ether</ComType>", "<ComType>Serial</ComType>"));
+                Assert.True(AppConfigModel.Instance.LoadSettingFile());
+                Assert.Equal("Serial", AppConfigModel.Instance.ComType);
+                Assert.Equal(DebugLogger.LogLevel.WARN, AppConfigModel.Instance.LogLevel);
+            }
+            finally
+            {
+                // Loading replaced the settings the running service reads.
+                _Fixture.ApplySettings();
+            }
         }
     }
 
