@@ -79,6 +79,8 @@ namespace WX_CX200.Models
     /// <summary>Target unit type of upgrade</summary>
     public enum VersionupTargetUnit : byte
     {
+        /// <summary>Not selected</summary>
+        NONE = 0,
         /// <summary>
         /// CS is fixed at 1, and CU and CM follow as 2 and 3; inserting a member before CM shifts
         /// the values after it.
@@ -106,6 +108,8 @@ namespace WX_CX200.Models
     /// <summary>target device of version up</summary>
     public enum VersionupTarget : byte
     {
+        /// <summary>Not selected</summary>
+        NONE = 0,
         /// <summary>CPU</summary>
         CPU = 1,
         /// <summary>FPGA</summary>

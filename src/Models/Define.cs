@@ -52,5 +52,25 @@ namespace WX_CX200.Models
 
         /// <summary> バージョンアップで通知待ちタイムアウト [msec]</summary>
         public static readonly int VUP_STANDBY_TIMER = 15000;
+
+        /// <summary>
+        /// 登録状態（MngSystemInfoDataModel.RegisteredStatus と byte のまま比較するため定数）
+        /// </summary>
+        public static class RegisteredStatus
+        {
+            /// <summary>登録受付中（0 = 受付停止）</summary>
+            public const byte RegistrationReception = 1;
+        }
+
+        /// <summary>
+        /// PHS検出状態（MngCSInfoDataModel.PHSDetectionStatus の値）
+        /// </summary>
+        public enum PHSDetectionStatus : byte
+        {
+            /// <summary>検出なし</summary>
+            Off = 0,
+            /// <summary>検出あり</summary>
+            On = 1
+        }
     }
 }
