@@ -76,7 +76,7 @@ namespace WX_CX200.Tests
             finally
             {
                 setting.SystemSetting = savedSystem;
-                ManagementDataModel.Instance.Initialize();
+                ManagementDataModel.Instance.VoiceCallInfoLst.RemoveAll(c => c.UnitNo == 5 && c.VoiceCallType == 3);
             }
         }
     }
