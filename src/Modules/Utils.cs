@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Threading;
 using System.Xml.Serialization;
+using System.Windows;
 
 using WX_CX200.Models;
 
@@ -113,6 +114,22 @@ namespace WX_CX200.Modules
             {
                 DebugLogger.Instance.WriteErrorLog(ex.Message);
             }
+        }
+
+        /// <summary>
+        /// ダイアログのオーナにするウィンドウ: 表示中のWX-CX200Window、無ければメインウィンドウ
+        /// </summary>
+        /// <remarks>The only member here that touches WPF; call it on the UI thread.</remarks>
+        public static Window GetAppWindowHandler()
+        {
+            foreach (Window window in Application.Current.Windows)
+            {
+                if (window is WX_CX200AppWindow)
+                {
+                    return window;
+                }
+            }
+            return Application.Current.MainWindow;
         }
     }
 }

@@ -164,6 +164,7 @@ namespace WX_CX200.ViewModels
             ShowInsSettingCommand   = new DelegateCommand( this.onShowInsSetting );
             ShowSysSettingCommand   = new DelegateCommand( this.onShowSysSetting );
             ShowMaintenanceCommand  = new DelegateCommand( this.onShowMaintenance );
+            ShowDevelopperCommand   = new DelegateCommand( this.onShowDevelopper );
         }
 
 

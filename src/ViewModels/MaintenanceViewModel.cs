@@ -780,6 +780,7 @@ namespace WX_CX200.ViewModels
             WX_CX200ServiceModel.Instance.EndVersionupResult += evtEndVersionupResult;
             WX_CX200ServiceModel.Instance.ResetSettingResult += evtInitializeSettinResult;
             WX_CX200ServiceModel.Instance.FactoryResetResult += evtFactoryResetResult;
+            WX_CX200ServiceModel.Instance.UpdateLogResult += evtUpdateLogResult;
         }
 
         ~MaintenanceViewModel()
@@ -790,6 +791,7 @@ namespace WX_CX200.ViewModels
             WX_CX200ServiceModel.Instance.EndVersionupResult -= evtEndVersionupResult;
             WX_CX200ServiceModel.Instance.ResetSettingResult -= evtInitializeSettinResult;
             WX_CX200ServiceModel.Instance.FactoryResetResult -= evtFactoryResetResult;
+            WX_CX200ServiceModel.Instance.UpdateLogResult -= evtUpdateLogResult;
         }
 
 

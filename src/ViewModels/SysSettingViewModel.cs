@@ -134,7 +134,7 @@ namespace WX_CX200.ViewModels
                     this.IsSysModify = true;
                 }
                 this._IncomNoiseDNR = value;
-                this.OnPropertyChanged("IncomNoiseDNR");
+                this.OnPropertyChanged("IncomDNR");
                 this.OnPropertyChanged("IsSelectedDNROff");
                 this.OnPropertyChanged("IsSelectedDNRLow");
                 this.OnPropertyChanged("IsSelectedDNRHigh");
@@ -351,7 +351,7 @@ namespace WX_CX200.ViewModels
                 {
                     ToneVolume = DISPLAY_LOW;
                 }
-                OnPropertyChanged("IsSelecterdLow");
+                OnPropertyChanged("IsSelectedLow");
             }
         }
 
