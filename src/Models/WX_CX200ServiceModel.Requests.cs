@@ -325,6 +325,11 @@ namespace WX_CX200.Models
                 post(() => done?.Invoke(ResponseResult.Failure, incomNo));
                 return;
             }
+            if (start)
+            {
+                // Running from the request on: a second start waits for this one to end.
+                _IsIncomLivingRunning = true;
+            }
             var rsp = new IncomLivingCheckResponseModel();
             request(new IncomLivingCheckCommandModel { IncomNo = incomNo, Status = (byte)(start ? 1 : 0) }, rsp, r =>
             {
@@ -333,6 +338,10 @@ namespace WX_CX200.Models
                 {
                     _IsIncomLivingRunning = start;
                     ManagementDataModel.Instance.LivingCheckInfo.IncomNo = start ? incomNo : (byte)0;
+                }
+                else if (start)
+                {
+                    _IsIncomLivingRunning = false;
                 }
                 done?.Invoke(result, incomNo);
             });
@@ -345,6 +354,10 @@ namespace WX_CX200.Models
                 post(() => done?.Invoke(ResponseResult.Failure, csNo));
                 return;
             }
+            if (start)
+            {
+                _IsCSLivingRunning = true;
+            }
             var rsp = new CSLivingCheckResponseModel();
             request(new CSLivingCheckCommandModel { CSNo = csNo, Status = (byte)(start ? 1 : 0) }, rsp, r =>
             {
@@ -353,6 +366,10 @@ namespace WX_CX200.Models
                 {
                     _IsCSLivingRunning = start;
                     ManagementDataModel.Instance.LivingCheckInfo.CSNo = start ? csNo : (byte)0;
+                }
+                else if (start)
+                {
+                    _IsCSLivingRunning = false;
                 }
                 done?.Invoke(result, csNo);
             });

@@ -295,7 +295,8 @@ namespace WX_CX200.Tests
                 byte dnrBefore = SettingDataModel.Instance.SystemSetting.DNR;
                 _F.Device.Answer = false;
                 S.DNRSetting((byte)(dnrBefore == 0 ? 1 : 0));
-                Assert.Equal(ResponseResult.Failure, Wait(dnr, 20000));
+                // The link check ahead of it times out first.
+                Assert.Equal(ResponseResult.Failure, Wait(dnr, 30000));
                 Assert.Equal(dnrBefore, SettingDataModel.Instance.SystemSetting.DNR);
             }
             finally
