@@ -119,7 +119,7 @@ namespace WX_CX200.ViewModels
             fd.Title = title;
             fd.CheckPathExists = true;
             fd.DefaultExt = "csv";
-            fd.Filter = WX_CX200.Properties.Resources.CSV_Caption_0001;
+            fd.Filter = "CSV (*.csv)|*.csv";
             fd.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
             if (fd.ShowDialog(Utils.GetAppWindowHandler()) == true && !string.IsNullOrEmpty(fd.FileName))

@@ -93,6 +93,22 @@ namespace WX_CX200.Tests
             return WaitForLog("SyncComplete", 20000);
         }
 
+        /// <summary>Puts the stand-in's units and settings back as they were at start, and syncs.</summary>
+        public void ResetDevice()
+        {
+            var fresh = new CUState();
+            var cu = Device.State;
+            lock (cu)
+            {
+                Array.Copy(fresh.Incom, cu.Incom, fresh.Incom.Length);
+                Array.Copy(fresh.CS, cu.CS, fresh.CS.Length);
+                cu.VoiceCalls.Clear();
+                cu.VoiceCalls.AddRange(fresh.VoiceCalls);
+                cu.ResetSettings();
+            }
+            ReconnectLog();
+        }
+
         public void Dispose()
         {
             Device.Dispose();

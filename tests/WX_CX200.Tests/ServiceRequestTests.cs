@@ -256,16 +256,7 @@ namespace WX_CX200.Tests
             {
                 S.ResetSettingResult -= onReset;
                 S.FactoryResetResult -= onFactory;
-                // Back to the stand-in's first state for the other tests.
-                var fresh = new CUState();
-                lock (Cu)
-                {
-                    Array.Copy(fresh.Incom, Cu.Incom, fresh.Incom.Length);
-                    for (int i = 0; i < Cu.CS.Length; i++) Cu.CS[i].Name = fresh.CS[i].Name;
-                    Cu.VoiceCalls.Clear();
-                    Cu.VoiceCalls.AddRange(fresh.VoiceCalls);
-                }
-                _F.ReconnectLog();
+                _F.ResetDevice();
             }
         }
 
