@@ -240,8 +240,13 @@ namespace WX_CX200.Models
                         // The CU has gone to reboot: reconnect without an error box.
                         return false;
                     }
-                    // The app window shows the error, then calls ReqServiceStatusRecovery.
+                    // The tool window shows the error, then calls ReqServiceStatusRecovery:
+                    // nothing more is sent until it has.
                     post(() => CommunicationErrorEvent?.Invoke(result));
+                    while (!_RecoveryRequested && _Status != WX_CX200ServiceStatus.Finalize)
+                    {
+                        _Wake.WaitOne();
+                    }
                 }
             }
         }

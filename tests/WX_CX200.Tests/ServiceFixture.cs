@@ -41,7 +41,12 @@ namespace WX_CX200.Tests
             s.ChangeSyncCompleteStateEvent += () => Log.Enqueue("SyncComplete");
             s.ChangeRecoveryStateEvent += () => Log.Enqueue("Recovery");
             s.ChangeWaitRebootStateEvent += () => Log.Enqueue("WaitReboot");
-            s.CommunicationErrorEvent += r => Log.Enqueue("CommunicationError:" + r);
+            // As the tool window does: show the error, then ask for recovery.
+            s.CommunicationErrorEvent += r =>
+            {
+                Log.Enqueue("CommunicationError:" + r);
+                s.ReqServiceStatusRecovery();
+            };
             s.UpdateDataEvent += (t, o) => Log.Enqueue("Update:" + t + ":" + o);
             Task.Run(new Action(s.StartCommunication));
             WaitFor(() => Log.Contains("SyncComplete"), 20000);

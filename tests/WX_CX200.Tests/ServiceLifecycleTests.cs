@@ -65,9 +65,6 @@ namespace WX_CX200.Tests
         public void LostLinkReportsErrorThenRecoversWhenTheCUIsBack()
         {
             _F.Mark();
-            // As the tool window does: show the error, then ask for recovery.
-            System.Action<CommunicationResult> onError = r => _F.Service.ReqServiceStatusRecovery();
-            _F.Service.CommunicationErrorEvent += onError;
             try
             {
                 _F.Device.Stop();
@@ -77,7 +74,6 @@ namespace WX_CX200.Tests
             }
             finally
             {
-                _F.Service.CommunicationErrorEvent -= onError;
                 _F.Device.Start();
             }
             _F.WaitForLog("SyncComplete", 20000);

@@ -283,16 +283,19 @@ namespace WX_CX200.Tests
                 Assert.Equal(before9, SettingDataModel.Instance.CSInfoLst[8].CSNameStr);
                 Assert.Equal(before1, SettingDataModel.Instance.CSInfoLst[0].CSNameStr);
 
+                // No link check while the CU stays silent: the request alone times out.
+                AppConfigModel.Instance.ConnectionCheckInterval = 15000;
+                System.Threading.Thread.Sleep(1000);
                 byte dnrBefore = SettingDataModel.Instance.SystemSetting.DNR;
                 _F.Device.Answer = false;
                 S.DNRSetting((byte)(dnrBefore == 0 ? 1 : 0));
-                // The link check ahead of it times out first.
-                Assert.Equal(ResponseResult.Failure, Wait(dnr, 30000));
+                Assert.Equal(ResponseResult.Failure, Wait(dnr, 14000));
                 Assert.Equal(dnrBefore, SettingDataModel.Instance.SystemSetting.DNR);
             }
             finally
             {
                 _F.Device.Answer = true;
+                _F.ApplySettings();
                 S.ChangeCSNameResult -= onName;
                 S.DNRSettingResult -= onDnr;
             }
