@@ -81,6 +81,13 @@ namespace WX_CX200.Tests
             }
         }
 
+        /// <summary>Waits for a result event's values.</summary>
+        public static T Result<T>(TaskCompletionSource<T> result, int milliseconds = 15000)
+        {
+            Assert.True(result.Task.Wait(milliseconds), "no result event");
+            return result.Task.Result;
+        }
+
         /// <summary>Waits for an entry and returns the entries up to it.</summary>
         public string[] WaitForLog(string entry, int milliseconds = 15000)
         {

@@ -23,12 +23,6 @@ namespace WX_CX200.Tests
             _F = fixture;
         }
 
-        private static T Wait<T>(TaskCompletionSource<T> result, int milliseconds = 15000)
-        {
-            Assert.True(result.Task.Wait(milliseconds), "no result event");
-            return result.Task.Result;
-        }
-
         private static string TempFile(string name, int size)
         {
             var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + name);
@@ -57,18 +51,18 @@ namespace WX_CX200.Tests
                 Assert.True(started.TryTake(out var r1, 15000));
                 Assert.Equal(ResponseResult.Success, r1);
                 Assert.Equal(MonitorType.SlotStatus, S.MonitoringState);
-                var (cs, words) = Wait(slots);
+                var (cs, words) = ServiceFixture.Result(slots);
                 // Handsets 1 and 2 are on CS 1.
                 Assert.Equal(1, cs);
                 Assert.Equal(new ushort[] { 0x0003, 0, 0, 0, 0 }, words);
                 S.SlotStatusMonitorStop(1);
-                Assert.Equal(ResponseResult.Success, Wait(stopped));
+                Assert.Equal(ResponseResult.Success, ServiceFixture.Result(stopped));
                 Assert.Equal(MonitorType.None, S.MonitoringState);
 
                 S.IncomRSSIMonitorStart(1);
                 Assert.True(started.TryTake(out var r2, 15000));
                 Assert.Equal(ResponseResult.Success, r2);
-                var (rcs, levels) = Wait(rssi);
+                var (rcs, levels) = ServiceFixture.Result(rssi);
                 Assert.Equal(1, rcs);
                 Assert.Equal(10, levels.Count);
                 Assert.Equal(ManagementDataModel.Instance.IncomInfoLst[0].RSSI, levels[0]);
@@ -104,7 +98,7 @@ namespace WX_CX200.Tests
             {
                 _F.Mark();
                 S.UpdateLog();
-                Assert.Equal(ResponseResult.Success, Wait(result));
+                Assert.Equal(ResponseResult.Success, ServiceFixture.Result(result));
                 _F.WaitForLog("Update:SyncData:");
                 var log = LogDataModel.Instance;
                 Assert.Equal(70, log.DebugLog.Count);
@@ -200,7 +194,7 @@ namespace WX_CX200.Tests
             try
             {
                 S.TestCommandSend("ver 1");
-                Assert.Equal("OK ver 1" + Environment.NewLine, Wait(answer));
+                Assert.Equal("OK ver 1" + Environment.NewLine, ServiceFixture.Result(answer));
             }
             finally
             {

@@ -25,12 +25,6 @@ namespace WX_CX200.Tests
             _F = fixture;
         }
 
-        private static T Wait<T>(TaskCompletionSource<T> result, int milliseconds = 15000)
-        {
-            Assert.True(result.Task.Wait(milliseconds), "no result event");
-            return result.Task.Result;
-        }
-
         [Fact]
         public void NamesChangeOnTheCUAndStayAfterANewSync()
         {
@@ -45,8 +39,8 @@ namespace WX_CX200.Tests
                 _F.Mark();
                 S.ChangeIncomName(3, "受付３");
                 S.ChangeCSName(2, "STAGE");
-                Assert.Equal((ResponseResult.Success, (byte)3), Wait(incom));
-                Assert.Equal((ResponseResult.Success, (byte)2), Wait(cs));
+                Assert.Equal((ResponseResult.Success, (byte)3), ServiceFixture.Result(incom));
+                Assert.Equal((ResponseResult.Success, (byte)2), ServiceFixture.Result(cs));
                 Assert.Contains("Update:ChangeIncomNameResultRsp:3", _F.Log);
                 Assert.Equal("受付３", SettingDataModel.Instance.IncomInfoLst[2].IncomNameStr);
                 Assert.Equal("STAGE", SettingDataModel.Instance.CSInfoLst[1].CSNameStr);
@@ -95,12 +89,12 @@ namespace WX_CX200.Tests
                 S.IncomGroupSetting(groups);
                 S.LineInOutSetting(new byte[] { 2, 4, 8 }, new byte[] { 3, 0xFF, 5 }, new byte[] { 9, 1, 8 }, CommonSelectFunctionViewModel.ViewFunction.SysSetting);
 
-                Assert.Equal(ResponseResult.Success, Wait(mode));
-                Assert.Equal(ResponseResult.SetToneVolSuccess, Wait(tone));
-                Assert.Equal(ResponseResult.Success, Wait(dnr));
-                Assert.Equal((ResponseResult.Success, 3), Wait(tx));
-                Assert.Equal(ResponseResult.Success, Wait(group));
-                Assert.Equal(((int)CommonSelectFunctionViewModel.ViewFunction.SysSetting, ResponseResult.Success), Wait(line));
+                Assert.Equal(ResponseResult.Success, ServiceFixture.Result(mode));
+                Assert.Equal(ResponseResult.SetToneVolSuccess, ServiceFixture.Result(tone));
+                Assert.Equal(ResponseResult.Success, ServiceFixture.Result(dnr));
+                Assert.Equal((ResponseResult.Success, 3), ServiceFixture.Result(tx));
+                Assert.Equal(ResponseResult.Success, ServiceFixture.Result(group));
+                Assert.Equal(((int)CommonSelectFunctionViewModel.ViewFunction.SysSetting, ResponseResult.Success), ServiceFixture.Result(line));
             }
             finally
             {
@@ -151,18 +145,18 @@ namespace WX_CX200.Tests
             {
                 _F.Mark();
                 S.IncomRegistrationStart();
-                Assert.Equal(ResponseResult.Success, Wait(start));
+                Assert.Equal(ResponseResult.Success, ServiceFixture.Result(start));
                 _F.WaitForLog("Update:IncomRegistrationNtf:7");
                 Assert.Equal(Define.RegisteredStatus.RegistrationReception, ManagementDataModel.Instance.SystemInfo.RegisteredStatus);
                 Assert.False(SettingDataModel.Instance.IncomInfoLst[6].IsDectIdEmpty);
                 Assert.Equal(1, ManagementDataModel.Instance.IncomInfoLst[6].CSNo);
 
                 S.IncomRegistrationStop();
-                Assert.Equal(ResponseResult.Success, Wait(stop));
+                Assert.Equal(ResponseResult.Success, ServiceFixture.Result(stop));
                 Assert.Equal(0, ManagementDataModel.Instance.SystemInfo.RegisteredStatus);
 
                 S.IncomDelete(7);
-                Assert.Equal((ResponseResult.Success, 7), Wait(delete));
+                Assert.Equal((ResponseResult.Success, 7), ServiceFixture.Result(delete));
                 Assert.True(SettingDataModel.Instance.IncomInfoLst[6].IsDectIdEmpty);
                 lock (Cu) Assert.False(Cu.Incom[6].Registered);
             }
@@ -192,7 +186,7 @@ namespace WX_CX200.Tests
                 lock (Cu) if (!Cu.VoiceCalls.Any(c => c.UnitNo == 2)) Cu.VoiceCalls.Add(new VoiceCall { UnitNo = 2, Type = 1 });
                 _F.ReconnectLog();
                 S.IncomAllReleaseTalking();
-                Assert.Equal((ResponseResult.Success, (byte)2), Wait(release));
+                Assert.Equal((ResponseResult.Success, (byte)2), ServiceFixture.Result(release));
                 Assert.DoesNotContain(ManagementDataModel.Instance.VoiceCallInfoLst, c => c.UnitNo == 2);
                 lock (Cu) Assert.Empty(Cu.VoiceCalls);
 
@@ -212,7 +206,7 @@ namespace WX_CX200.Tests
                 Assert.Equal((ResponseResult.Success, (byte)2), third);
 
                 S.CSLivingCheckStart(1);
-                Assert.Equal((ResponseResult.Success, (byte)1), Wait(csStart));
+                Assert.Equal((ResponseResult.Success, (byte)1), ServiceFixture.Result(csStart));
                 _F.WaitForLog("Update:CSEndLivingCheckNtf:");
             }
             finally
@@ -239,7 +233,7 @@ namespace WX_CX200.Tests
 
                 _F.Mark();
                 S.ResetSetting();
-                Assert.Equal(ResponseResult.Success, Wait(reset));
+                Assert.Equal(ResponseResult.Success, ServiceFixture.Result(reset));
                 _F.WaitForLog("Update:SyncData:");
                 Assert.Contains("Update:ResetSettingResultRsp:", _F.Log);
                 Assert.Equal(CUState.DefaultDNR, SettingDataModel.Instance.SystemSetting.DNR);
@@ -247,7 +241,7 @@ namespace WX_CX200.Tests
 
                 _F.Mark();
                 S.FactoryReset();
-                Assert.Equal(ResponseResult.Success, Wait(factory));
+                Assert.Equal(ResponseResult.Success, ServiceFixture.Result(factory));
                 _F.WaitForLog("Update:SyncData:");
                 Assert.True(SettingDataModel.Instance.IncomInfoLst.All(i => i.IsDectIdEmpty));
                 Assert.Equal("", SettingDataModel.Instance.CSInfoLst[0].CSNameStr);
@@ -289,7 +283,7 @@ namespace WX_CX200.Tests
                 byte dnrBefore = SettingDataModel.Instance.SystemSetting.DNR;
                 _F.Device.Answer = false;
                 S.DNRSetting((byte)(dnrBefore == 0 ? 1 : 0));
-                Assert.Equal(ResponseResult.Failure, Wait(dnr, 14000));
+                Assert.Equal(ResponseResult.Failure, ServiceFixture.Result(dnr, 14000));
                 Assert.Equal(dnrBefore, SettingDataModel.Instance.SystemSetting.DNR);
             }
             finally
