@@ -946,6 +946,7 @@ namespace WX_CX200.ViewModels
                 else if (!sendCSTxPowerSetting())
                 {
                     IsSysModify = false;
+                    WX_CX200ServiceModel.Instance.IsLockStatus = false;
                 }
             }
             else
