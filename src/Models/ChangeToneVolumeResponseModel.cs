@@ -48,7 +48,7 @@ namespace WX_CX200.Models
             try
             {
                 // 処理結果を取得
-                Result = _recvData[(int)EnumValue.eResponsePos.VersionUpDataSend_Result];
+                Result = _recvData[(int)EnumValue.eResponsePos.ToneChange_Result];
                 ret = true;
             }
             catch (Exception err)

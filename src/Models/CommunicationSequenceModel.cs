@@ -69,8 +69,9 @@ namespace WX_CX200.Models
             var result = _ComDev.Open();
             if(result)
             {
-                // The loop sets the run flag itself, so Stop must come after the task has started
-                // to end it.
+                // The run flag is set before the task starts, so a Stop issued at once still ends
+                // the loop.
+                _IsExecSequence = true;
                 _SequenceTask = Task.Run(execSequence);
             }
             return result;
@@ -150,9 +151,6 @@ namespace WX_CX200.Models
         /// </summary>
         async Task  execSequence()
         {
-            // Set here rather than in Start, so a Stop issued before the task begins is
-            // overwritten and the loop keeps running.
-            _IsExecSequence = true;
             CommandResponseSequenceDataModel nowCmdResSeqData = null; // 現在実行中のシーケンスデータ
             // Receive buffer of 1024 bytes, passed by ref so the device may replace it.
             byte[] recvData = new byte[1024]; // 受信データ
@@ -236,10 +234,10 @@ namespace WX_CX200.Models
                             {
                                 if(n.RecvNotification.Validate(telegData))
                                 {
-                                    // A valid notification also marks the current command's Result
+                                    // A valid notification also marks the pending command's Result
                                     // as Success, without invoking its callback or clearing
-                                    // isSend.
-                                    if(nowCmdResSeqData != null)
+                                    // isSend; a finished command keeps its result.
+                                    if(isSend && nowCmdResSeqData != null)
                                     {
                                         nowCmdResSeqData.Result = CommunicationResult.Success;
                                     }
@@ -302,9 +300,8 @@ namespace WX_CX200.Models
         /// キューの初期化
         /// </summary>
         void resetQueue(){
-            // Only the reply queue is reset; command-only items queued before Start are still
-            // sent.
             this._CmdResSeqDataQueue = new ConcurrentQueue<CommandResponseSequenceDataModel>();
+            this._CmdOnlySeqDataQueue = new ConcurrentQueue<CommandOnlySequenceDataModel>();
         }
         #endregion
     }

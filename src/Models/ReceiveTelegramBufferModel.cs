@@ -83,7 +83,13 @@ namespace WX_CX200.Models
             // 受信キューにデータを格納
             addRecvData(_readBytes, _recvData);
             // 電文を受信キューに格納
-            combineReceiveTeleg();
+            // Repeated while a pass takes bytes, so every whole block of one read is handled.
+            int remain;
+            do
+            {
+                remain = _RecvData.Count;
+                combineReceiveTeleg();
+            } while (_RecvData.Count < remain);
 
             // Returns the number of whole messages waiting, not the number taken in this call.
             return _RecvTelegQueue.Count;
@@ -183,8 +189,10 @@ namespace WX_CX200.Models
             {
                 if ((DateTime.Now - _PrevRecvLengthTime).TotalMilliseconds > COMBINE_TIMEOUT)
                 {
+                    // The next pass reads the length anew from the following byte.
                     _RecvData.Dequeue();
                     _PrevRecvLengthTime = DateTime.MinValue;
+                    return;
                 }
             }
 
@@ -214,8 +222,7 @@ namespace WX_CX200.Models
             // XOR検査を実施
             if (checkXOR(blockData, xor))
             {
-                // The block is consumed only after the XOR passes. At most one block is handled
-                // per call.
+                // The block is consumed only after the XOR passes.
                 getBlockData(payloadLen + TELEGRAMLENGTH_LENGTH);
                 // ブロック分割受信中ではない場合
                 if (_IsTelegRecv == false)

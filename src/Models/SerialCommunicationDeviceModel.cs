@@ -135,11 +135,13 @@ namespace WX_CX200.Models
         /// <returns>送信データ数</returns>
         public int Send(byte[] _data)
         {
+            // Stays 0 on a write timeout or any other error, which is only traced.
+            int result = 0;
             try
             {
-                // A write timeout or other error is only traced.
                 com.Write(_data, 0, _data.Count());
                 System.Diagnostics.Trace.WriteLine(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "SendData:" + BitConverter.ToString(_data, 0, _data.Length));
+                result = _data.Count();
             }
             catch (TimeoutException)
             {
@@ -149,8 +151,7 @@ namespace WX_CX200.Models
             {
                 System.Diagnostics.Trace.WriteLine(e.StackTrace);
             }
-            // Always returns the full length, even when the write failed.
-            return _data.Count();
+            return result;
         }
     }
 }

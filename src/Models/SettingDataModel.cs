@@ -88,7 +88,7 @@ namespace WX_CX200.Models
             }
            
             /* LineIn情報 */
-            LineInInfoLst.Clear();
+            List<SetLineInControlInfoDataModel> lineInInfoLst = new List<SetLineInControlInfoDataModel>();
             for (int lineIndex = 0; lineIndex < 3; ++lineIndex)
             {
                 SetLineInControlInfoDataModel tmp = new SetLineInControlInfoDataModel();
@@ -100,11 +100,11 @@ namespace WX_CX200.Models
                     return ret;
                 }
 
-                LineInInfoLst.Add(tmp);
+                lineInInfoLst.Add(tmp);
             }
 
             /* LineOut情報 */
-            LineOutInfoLst.Clear();
+            List<SetLineOutControlInfoDataModel> lineOutInfoLst = new List<SetLineOutControlInfoDataModel>();
             for (int lineIndex = 0; lineIndex < 3; ++lineIndex)
             {
                 SetLineOutControlInfoDataModel tmp = new SetLineOutControlInfoDataModel();
@@ -115,11 +115,11 @@ namespace WX_CX200.Models
                     return ret;
                 }
 
-                LineOutInfoLst.Add(tmp);
+                lineOutInfoLst.Add(tmp);
             }
 
             /* CS情報 */
-            CSInfoLst.Clear();
+            List<SetCSInfoDataModel> csInfoLst = new List<SetCSInfoDataModel>();
             for (int csIndex = 0; csIndex < Define.CS_MAX_ID; ++csIndex)
             {
                 SetCSInfoDataModel tmp = new SetCSInfoDataModel();
@@ -130,11 +130,11 @@ namespace WX_CX200.Models
                     return ret;
                 }
 
-                CSInfoLst.Add(tmp);
+                csInfoLst.Add(tmp);
             }
 
             /* 入力品種情報 */
-            IncomInfoLst.Clear();
+            List<SetIncomInfoDataModel> incomInfoLst = new List<SetIncomInfoDataModel>();
             for (int incomIndex = 0; incomIndex < Define.INCOM_MAX_ID; ++incomIndex)
             {
                 SetIncomInfoDataModel tmp = new SetIncomInfoDataModel();
@@ -145,9 +145,15 @@ namespace WX_CX200.Models
                     return ret;
                 }
 
-                IncomInfoLst.Add(tmp);
+                incomInfoLst.Add(tmp);
             }
 
+            // The lists are replaced only once every section has parsed, so a failed parse keeps
+            // the previous lists.
+            LineInInfoLst = lineInInfoLst;
+            LineOutInfoLst = lineOutInfoLst;
+            CSInfoLst = csInfoLst;
+            IncomInfoLst = incomInfoLst;
             return true;
         }
 
@@ -163,8 +169,6 @@ namespace WX_CX200.Models
 
             ret.AddRange(SystemSetting.ToByte());
 
-            // The output length follows the current list counts, so Clear followed by a failed
-            // parse yields a shorter block.
             foreach (var info in LineInInfoLst)
             {
                 ret.AddRange(info.ToByte());

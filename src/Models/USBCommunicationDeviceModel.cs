@@ -18,6 +18,9 @@ namespace WX_CX200.Models
 
         // dllハンドル
         static IntPtr hDll = IntPtr.Zero;
+        // dllを使うインスタンス数
+        static int instanceCount = 0;
+        static readonly object instanceLock = new object();
         // データバッファサイズ(byte)
         const int BUFFERSIZE = 64;
 
@@ -110,18 +113,30 @@ namespace WX_CX200.Models
 
         public USBCommunicationDeviceModel()
         {
-            // The result of Load is ignored here, so a failed load shows up later, when Open calls
+            // Only the first instance loads the library, so a later one leaves it as it is. The
+            // result of Load is ignored here, so a failed load shows up later, when Open calls
             // LibInit.
-            Load("CUCOMLib.dll");
+            lock (instanceLock)
+            {
+                if (instanceCount++ == 0)
+                {
+                    Load("CUCOMLib.dll");
+                }
+            }
         }
 
         /// <summary>
-        /// The finalizer unloads the shared library, which also cuts off any other instance still
-        /// using it.
+        /// The finalizer unloads the shared library once no other instance is left to use it.
         /// </summary>
         ~USBCommunicationDeviceModel()
         {
-            Free();
+            lock (instanceLock)
+            {
+                if (--instanceCount == 0)
+                {
+                    Free();
+                }
+            }
         }
 
         #region USB Functions

@@ -57,6 +57,7 @@ namespace WX_CX200.Modules
             VersionUpDataSend_Result = 1,
             EndVersionUp_Result = 1,
             StartVersionUp_Result = 1,
+            ToneChange_Result = 1,
             AbortMonitor_CSNo = 1,
             AbortMonitor_Reason = 2,
             VoiceCallStatusU2PDisplay_CSNo = 1,

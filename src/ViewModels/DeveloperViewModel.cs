@@ -210,7 +210,7 @@ namespace WX_CX200.ViewModels
         /// <summary>
         /// スロット状態／受信レベル監視用CSリスト
         /// </summary>
-        public List<CSStatusDataModel> CSItems { get; set; }
+        public ObservableCollection<CSStatusDataModel> CSItems { get; set; }
 
         /// <summary>
         /// スロット状態監視選択CS
@@ -795,7 +795,7 @@ namespace WX_CX200.ViewModels
         /// </summary>
         private void InitCSList()
         {
-            CSItems = new List<CSStatusDataModel>();
+            CSItems = new ObservableCollection<CSStatusDataModel>();
 
             for (int nCnt = 0; nCnt < Define.CS_MAX_ID; nCnt++)
             {

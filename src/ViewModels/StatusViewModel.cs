@@ -890,11 +890,15 @@ namespace WX_CX200.ViewModels
                         if (_obj != null)
                         {
                             byte resIncomNo = (byte)_obj;
-                            CMIncomStatusDataModel target = this._CMIncoms.ToList().Find(x => x.IncomCMNo == resIncomNo);
-                            if (target != null)
+                            // The visible list is rebuilt on the UI thread, so it is read there.
+                            System.Windows.Application.Current.Dispatcher.BeginInvoke(new Action(() =>
                             {
-                                target.UpdateIncomCMName();
-                            }
+                                CMIncomStatusDataModel target = this._CMIncoms.ToList().Find(x => x.IncomCMNo == resIncomNo);
+                                if (target != null)
+                                {
+                                    target.UpdateIncomCMName();
+                                }
+                            }));
                         }
                     }
                     break;

@@ -41,7 +41,6 @@ namespace WX_CX200.ViewModels
         {
             OkCmd = null;
             CancelCmd = null;
-            _WndHdl.Closing -= Window_Closing;
             _WndHdl = null;
         }
         public void OnOkCmd()
@@ -64,6 +63,8 @@ namespace WX_CX200.ViewModels
             // change" value.
             if (!_IsCloseOK)
                 GroupSelect = 0xFF;
+            // Detached here, on the window's thread; a finalizer may not touch the window.
+            _WndHdl.Closing -= Window_Closing;
         }
         public event PropertyChangedEventHandler PropertyChanged;
         private void OnPropertyChanged(string name)

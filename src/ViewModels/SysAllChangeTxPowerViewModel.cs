@@ -48,7 +48,6 @@ namespace WX_CX200.ViewModels
         {
             OkCmd = null;
             CancelCmd = null;
-            _WndHdl.Closing -= Window_Closing;
             _WndHdl = null;
         }
         public void OnOkCmd()
@@ -71,6 +70,8 @@ namespace WX_CX200.ViewModels
             // change" value.
             if (!_IsCloseOK)
                 TxPowerSelect = 0xFF;
+            // Detached here, on the window's thread; a finalizer may not touch the window.
+            _WndHdl.Closing -= Window_Closing;
         }
         public event PropertyChangedEventHandler PropertyChanged;         
         private void OnPropertyChanged(string name)

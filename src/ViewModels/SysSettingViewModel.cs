@@ -1438,7 +1438,12 @@ namespace WX_CX200.ViewModels
                     return;
                 }
             }
-            // Group changes are only cleared when no unit row is still marked modified.
+            // Group changes are only cleared when no unit row is still marked modified and no
+            // mode change is pending.
+            if (this._mode != SettingDataModel.Instance.SystemSetting.Mode)
+            {
+                return;
+            }
             this.IsGrpModify = false;
             this.OnPropertyChanged("IsGrpModify");
         }

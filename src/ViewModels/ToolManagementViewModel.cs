@@ -146,26 +146,27 @@ namespace WX_CX200.ViewModels
         }
         private void evtCommunicationError(CommunicationResult _comResult)
         {
-            // This shares _LockWindowClose with AppWindow_Closing. A user shutdown and an error
+            // 副次的にイベント起動元がバックグラウンドスレッドのため
+            // The lock is taken on the UI thread, where AppWindow_Closing takes it too: holding it
+            // here while waiting for that thread would deadlock. A user shutdown and an error
             // report therefore cannot interleave. _IsShutdown is set under this lock, so no error
             // dialog appears once the user has chosen to exit.
-            lock (_LockWindowClose)
+            Application.Current.Dispatcher.Invoke(() =>
             {
-                // 終了中は無視する
-                if (_IsShutdown)
+                lock (_LockWindowClose)
                 {
-                    return;
-                }
+                    // 終了中は無視する
+                    if (_IsShutdown)
+                    {
+                        return;
+                    }
 
-                // ウィンドウが存在しなければダイアログ表示は不要
-                if (_AppWindowHandler == null)
-                {
-                    return;
-                }
+                    // ウィンドウが存在しなければダイアログ表示は不要
+                    if (_AppWindowHandler == null)
+                    {
+                        return;
+                    }
 
-                // 副次的にイベント起動元がバックグラウンドスレッドのため
-                Application.Current.Dispatcher.Invoke(() =>
-                {
                     _AppWindowHandler.IsEnabled = false;
                     switch (_comResult)
                     {
@@ -194,8 +195,8 @@ namespace WX_CX200.ViewModels
                             break;
                     }
                     _AppWindowHandler.IsEnabled = true;
-                });
-            }
+                }
+            });
         }
         #endregion
         #region 復旧接続ダイアログ表示処理
@@ -358,10 +359,15 @@ namespace WX_CX200.ViewModels
                         // After confirmation, the app window is detached and its field nulled
                         // before the management window is closed. This stops a later error report
                         // or sync event from touching this window again.
+                        // A recovery or sync run while the box was open may have closed the window
+                        // already and cleared the field.
                         _IsShutdown = true;
-                        _AppWindowHandler.Closing -= AppWindow_Closing;
-                        _AppWindowHandler.DataContext = null;
-                        _AppWindowHandler = null;
+                        if (_AppWindowHandler != null)
+                        {
+                            _AppWindowHandler.Closing -= AppWindow_Closing;
+                            _AppWindowHandler.DataContext = null;
+                            _AppWindowHandler = null;
+                        }
                         _IsCancelClosing = true;
                         _MngWindowHandler.Close();
                     }

@@ -11,10 +11,8 @@ namespace WX_CX200.Tests
     {
         private static byte[] ReadAll(ReceiveTelegramBufferModel recv, byte[] frames, out int count)
         {
-            recv.SetReciveData(frames.Length, frames);
-            // The receiver takes one block per call, as the sequence loop feeds it.
-            for (int i = 0; i < 20; i++) recv.SetReciveData(0, new byte[0]);
-            count = recv.GetTelegramCount;
+            // One read delivers every block at once.
+            count = recv.SetReciveData(frames.Length, frames);
             return recv.GetTelegData();
         }
 
@@ -38,12 +36,35 @@ namespace WX_CX200.Tests
         }
 
         [Fact]
+        public void NoiseAndTwoFramesInOneReadAreAllTaken()
+        {
+            var send = new SendTelegramBufferModel();
+            var read = new byte[] { 0xFF }.Concat(send.SetSendData(new byte[] { 0xCE, 0x00 }))
+                .Concat(send.SetSendData(new byte[] { 0xCD, 0x01 })).ToArray();
+            var recv = new ReceiveTelegramBufferModel();
+            Assert.Equal(2, recv.SetReciveData(read.Length, read));
+            Assert.Equal(new byte[] { 0xCE, 0x00 }, recv.GetTelegData());
+            Assert.Equal(new byte[] { 0xCD, 0x01 }, recv.GetTelegData());
+        }
+
+        [Fact]
         public void FrameWithBadXorIsDropped()
         {
             var bad = new SendTelegramBufferModel().SetSendData(new byte[] { 0xCE, 0x00 });
             bad[bad.Length - 1] ^= 0xFF;
             Assert.Null(ReadAll(new ReceiveTelegramBufferModel(), bad, out int count));
             Assert.Equal(0, count);
+        }
+    }
+
+    public class SerialDeviceTests
+    {
+        [Fact]
+        public void SendOnAClosedPortReportsNothingSent()
+        {
+            var serial = new SerialCommunicationDeviceModel();
+            serial.Close();
+            Assert.Equal(0, serial.Send(new byte[] { 0x04, 0x00, 0x01, 0x01, 0x91, 0x95 }));
         }
     }
 

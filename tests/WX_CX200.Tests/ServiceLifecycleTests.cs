@@ -1,4 +1,7 @@
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using WX_CX200.Models;
 using Xunit;
 
@@ -37,6 +40,46 @@ namespace WX_CX200.Tests
             Assert.Equal(0, ManagementDataModel.Instance.CSInfoLst[4].CSStatus);
             Assert.Equal(1, ManagementDataModel.Instance.IncomInfoLst[1].CSNo);
             Assert.Equal("1.2.3", ManagementDataModel.Instance.CUInfo.CPUVersionStr);
+        }
+
+        [Fact]
+        public void TruncatedSettingBlockKeepsTheSettingsAsTheyWere()
+        {
+            var before = SettingDataModel.Instance.ToByte();
+            Assert.False(SettingDataModel.Instance.ParseData(before.Take(before.Length - 1).ToArray()));
+            Assert.Equal(before, SettingDataModel.Instance.ToByte());
+        }
+
+        [Fact]
+        public void StopRightAfterStartEndsTheSequenceLoop()
+        {
+            // The loop task may begin after Stop; a request made after Stop must never be sent.
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = AppConfigModel.Instance.DebugEthernetPort;
+            try
+            {
+                AppConfigModel.Instance.DebugEthernetPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+                for (int i = 0; i < 10; i++)
+                {
+                    var seq = new CommunicationSequenceModel();
+                    Assert.True(seq.Start(new CommunicationDeviceParameterModel()));
+                    seq.Stop();
+                    var sent = new ManualResetEventSlim();
+                    seq.Request(new CommandResponseSequenceDataModel
+                    {
+                        SendCommand = new SyncCommandModel(),
+                        RecvResponse = new SyncResponseModel(),
+                        Callback = _ => sent.Set()
+                    });
+                    Assert.False(sent.Wait(300), "the loop still runs after Stop");
+                }
+            }
+            finally
+            {
+                AppConfigModel.Instance.DebugEthernetPort = port;
+                listener.Stop();
+            }
         }
 
         [Fact]
