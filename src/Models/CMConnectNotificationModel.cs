@@ -86,8 +86,8 @@ namespace WX_CX200.Models
                 IPLVersion = new byte[VERSION_LENGTH];
                 // APL version occupies bytes 2 to 4 and IPL version bytes 5 to 7; with an 8-byte
                 // telegram both copies stay in range.
-                System.Buffer.BlockCopy(_recvData, 2, APLVersion, 0, (int)VERSION_LENGTH);
-                System.Buffer.BlockCopy(_recvData, 5, IPLVersion, 0, (int)VERSION_LENGTH);
+                System.Buffer.BlockCopy(_recvData, 2, APLVersion, 0, VERSION_LENGTH);
+                System.Buffer.BlockCopy(_recvData, 5, IPLVersion, 0, VERSION_LENGTH);
                 ret = true;
             }
             catch (System.Exception exp)

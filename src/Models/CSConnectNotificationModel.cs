@@ -102,9 +102,9 @@ namespace WX_CX200.Models
                 CSDectId = new byte[DECTID_LENGTH];
                 BBICVersion = new byte[VERSION_LENGTH];
                 FPGAVersion = new byte[VERSION_LENGTH];
-                System.Buffer.BlockCopy(_recvData, 3, CSDectId, 0, (int)DECTID_LENGTH);
-                System.Buffer.BlockCopy(_recvData, 8, BBICVersion, 0, (int)VERSION_LENGTH);
-                System.Buffer.BlockCopy(_recvData, 11, FPGAVersion, 0, (int)VERSION_LENGTH);
+                System.Buffer.BlockCopy(_recvData, 3, CSDectId, 0, DECTID_LENGTH);
+                System.Buffer.BlockCopy(_recvData, 8, BBICVersion, 0, VERSION_LENGTH);
+                System.Buffer.BlockCopy(_recvData, 11, FPGAVersion, 0, VERSION_LENGTH);
                 // Index 14 is the last byte of a 15-byte telegram.
                 PHSDetectionStatus = _recvData[14];
                 ret = true;

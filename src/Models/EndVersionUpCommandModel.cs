@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using WX_CX200.Modules;
-using C4 = WX_CX200.Properties.Resources;
 
 namespace WX_CX200.Models
 {

@@ -77,7 +77,7 @@ namespace WX_CX200.Models
                 IncomNo = _recvData[2];
                 // A new array per parse keeps earlier results intact.
                 IncomVersion = new byte[VERSION_LENGTH];
-                System.Buffer.BlockCopy(_recvData, 3, IncomVersion, 0, (int)VERSION_LENGTH);
+                System.Buffer.BlockCopy(_recvData, 3, IncomVersion, 0, VERSION_LENGTH);
                 ret = true;
             }
             catch (System.Exception exp)

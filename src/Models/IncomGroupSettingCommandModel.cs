@@ -68,7 +68,7 @@ namespace WX_CX200.Models
             {
                 data[0] = Code;
                 // Groups are copied from index 1 onward, directly after the code.
-                System.Buffer.BlockCopy(Groups, 0, data, 1, (int)Groups.Length);
+                System.Buffer.BlockCopy(Groups, 0, data, 1, Groups.Length);
             }
             catch (Exception exp)
             {

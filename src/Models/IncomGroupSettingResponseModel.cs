@@ -26,11 +26,10 @@ namespace WX_CX200.Models
         /// <value>é€?äżˇĺ‘˝ä»¤ă‚łăĽ?ďĽ€xďĽĽďĽ´ďĽĽ</value>
         public byte Code
         {
-            // Fixed command code 0xB4 (0x00 | 180). Validate compares it with the first byte of
-            // the reply.
+            // Fixed response code 0xB4. Validate compares it with the first byte of the reply.
             get
             {
-                return ((byte)0x00 | 180);
+                return 0xB4;
             }
         }
 
@@ -73,8 +72,8 @@ namespace WX_CX200.Models
 
             // Marshal.SizeOf<byte> is 1, so the expected length is 1 (code) + 1 (result) = 2
             // bytes.
-            int size = Marshal.SizeOf<byte>(((IResponseModel)this).Code) +
-                Marshal.SizeOf<byte>(this.Result);
+            int size = Marshal.SizeOf(Code) +
+                Marshal.SizeOf(this.Result);
             // The length must match exactly. Longer frames are rejected as well as shorter ones.
             if (_recvData.Count() != size)
             {
@@ -82,7 +81,7 @@ namespace WX_CX200.Models
             }
 
             // This runs only after the length check, so byte 0 is known to exist.
-            if (((IResponseModel)this).Code != _recvData[0])
+            if (Code != _recvData[0])
             {
                 return false;
             }

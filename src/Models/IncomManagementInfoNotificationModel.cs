@@ -85,9 +85,8 @@ namespace WX_CX200.Models
         {
             get
             {
-                // 160 is 0xA0, which already has bit 7 set, so the OR leaves it unchanged and the
-                // code is 0xA0.
-                return ((byte)0x80 | 160);
+                // Notification code 0xA0.
+                return 0xA0;
             }
         }
 
@@ -113,9 +112,8 @@ namespace WX_CX200.Models
                 // A fresh array is allocated on each parse, so an array a caller already holds
                 // from an earlier parse is never overwritten.
                 this.BBICVersion = new byte[3];
-                // Offset 1 * 5 = 5, which is the byte right after the four one-byte fields and the
-                // code.
-                Buffer.BlockCopy(_recvData, (1 * 5), this.BBICVersion, 0, this.BBICVersion.Length);
+                // Offset 5 is the byte right after the code and the four one-byte fields.
+                Buffer.BlockCopy(_recvData, 5, this.BBICVersion, 0, this.BBICVersion.Length);
                 result = true;
             }
             catch (Exception e)
@@ -140,11 +138,11 @@ namespace WX_CX200.Models
             // Expected length is 1 + 1 + 1 + 1 + 1 + BBICVersion.Length. With the default 3-byte
             // array this gives 8. If BBICVersion is replaced with an array of another length, the
             // expected size changes with it.
-            int size = Marshal.SizeOf<byte>(((INotificationModel)this).Code) +
-                Marshal.SizeOf<byte>(this.CSNo) +
-                Marshal.SizeOf<byte>(this.IncomNo) +
-                Marshal.SizeOf<byte>(this.RSSI) +
-                Marshal.SizeOf<byte>(this.RemainingBattery) +
+            int size = Marshal.SizeOf(Code) +
+                Marshal.SizeOf(this.CSNo) +
+                Marshal.SizeOf(this.IncomNo) +
+                Marshal.SizeOf(this.RSSI) +
+                Marshal.SizeOf(this.RemainingBattery) +
                 (this.BBICVersion.Length);
             if (_recvData.Count() != size)
             {
@@ -152,7 +150,7 @@ namespace WX_CX200.Models
             }
 
             // The first byte must carry the notification code 0xA0.
-            if (((INotificationModel)this).Code != _recvData[0])
+            if (Code != _recvData[0])
             {
                 return false;
             }

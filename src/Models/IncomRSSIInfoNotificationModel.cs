@@ -53,8 +53,8 @@ namespace WX_CX200.Models
         {
             get
             {
-                // 0x80 | 163 gives 0xA3.
-                return ((byte)0x80 | 163);
+                // Notification code 0xA3.
+                return 0xA3;
             }
         }
 
@@ -100,16 +100,16 @@ namespace WX_CX200.Models
             }
 
             // Expected length is 1 + 1 + IncomRSSI.Length, which is 12 by default.
-            int size = Marshal.SizeOf<byte>(((INotificationModel)this).Code) +
-                Marshal.SizeOf<byte>(this.CSNo) +
-                (Marshal.SizeOf<byte>(this.IncomRSSI[0]) * this.IncomRSSI.Length);
+            int size = Marshal.SizeOf(Code) +
+                Marshal.SizeOf(this.CSNo) +
+                (Marshal.SizeOf(this.IncomRSSI[0]) * this.IncomRSSI.Length);
             if (_recvData.Count() != size)
             {
                 return false;
             }
 
             // Only a frame beginning with 0xA3 is accepted.
-            if (((INotificationModel)this).Code != _recvData[0])
+            if (Code != _recvData[0])
             {
                 return false;
             }

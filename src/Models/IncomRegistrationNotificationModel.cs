@@ -34,8 +34,8 @@ namespace WX_CX200.Models
         {
             get
             {
-                // 0x80 | 165 gives 0xA5, since 165 already has bit 7 set.
-                return ((byte)0x80 | 165);
+                // Notification code 0xA5.
+                return 0xA5;
             }
         }
 
@@ -81,16 +81,16 @@ namespace WX_CX200.Models
 
             // Expected length: 1 + 1 + 1 + 5 = 8 bytes. Indexing [0] requires IncomeDectId to be
             // non-empty.
-            int size =  Marshal.SizeOf<byte>(((INotificationModel)this).Code) +
-                        Marshal.SizeOf<byte>(this.CSNo) +
-                        Marshal.SizeOf<byte>(this.IncomNo) +
-                        (Marshal.SizeOf<byte>(this.IncomeDectId[0]) * this.IncomeDectId.Length);
+            int size =  Marshal.SizeOf(Code) +
+                        Marshal.SizeOf(this.CSNo) +
+                        Marshal.SizeOf(this.IncomNo) +
+                        (Marshal.SizeOf(this.IncomeDectId[0]) * this.IncomeDectId.Length);
             if (_recvData.Count() != size)
             {
                 return false;
             }
 
-            if (((INotificationModel)this).Code != _recvData[0])
+            if (Code != _recvData[0])
             {
                 return false;
             }

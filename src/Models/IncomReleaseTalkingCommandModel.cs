@@ -22,7 +22,7 @@ namespace WX_CX200.Models
             get
             {
                 // Command code 0x87.
-                return ((byte)0x00 | 135);
+                return 0x87;
             }
         }
 
@@ -33,10 +33,10 @@ namespace WX_CX200.Models
         public byte[] CreateData()
         {
             // Frame of 2 bytes: the code followed by the IncomNo to release.
-            byte[] newData = new byte[Marshal.SizeOf<byte>(((ICommandModel)this).Code) + Marshal.SizeOf<byte>(this.IncomNo)];
+            byte[] newData = new byte[Marshal.SizeOf(Code) + Marshal.SizeOf(this.IncomNo)];
             try
             {
-                newData[0] = ((ICommandModel)this).Code;
+                newData[0] = Code;
                 newData[1] = this.IncomNo;
             }
             catch (Exception e)
@@ -45,7 +45,7 @@ namespace WX_CX200.Models
                 // Null signals failure to the caller, so check it before sending.
                 newData = null;
             }
-            return (newData);
+            return newData;
         }
     }
 }

@@ -30,7 +30,7 @@ namespace WX_CX200.Models
             {
                 // Fixed response code 0xCC. A frame whose first byte differs is rejected by
                 // Validate.
-                return ((byte)0x00 | 204);
+                return 0xCC;
             }
         }
 
@@ -71,8 +71,8 @@ namespace WX_CX200.Models
             }
 
             // Expected length is 1 (code) + 1 (result) = 2, because Marshal.SizeOf<byte> is 1.
-            int size = Marshal.SizeOf<byte>(((IResponseModel)this).Code) +
-                Marshal.SizeOf<byte>(this.Result);
+            int size = Marshal.SizeOf(Code) +
+                Marshal.SizeOf(this.Result);
             // Any other length is rejected, including frames that start with the correct code.
             if (_recvData.Count() != size)
             {
@@ -80,7 +80,7 @@ namespace WX_CX200.Models
             }
 
             // The code is checked only after the length, so _recvData[0] is in range.
-            if (((IResponseModel)this).Code != _recvData[0])
+            if (Code != _recvData[0])
             {
                 return false;
             }

@@ -17,7 +17,7 @@ namespace WX_CX200.Models
             get
             {
                 // Command code 0x84. The command has no parameters.
-                return ((byte)0x00 | 132);
+                return 0x84;
             }
         }
 
@@ -28,10 +28,10 @@ namespace WX_CX200.Models
         public byte[] CreateData()
         {
             // The frame is just the single code byte.
-            byte[] newData = new byte[Marshal.SizeOf<byte>(((ICommandModel)this).Code)];
+            byte[] newData = new byte[Marshal.SizeOf(Code)];
             try
             {
-                newData[0] = ((ICommandModel)this).Code;
+                newData[0] = Code;
             }
             catch (Exception e)
             {
@@ -39,7 +39,7 @@ namespace WX_CX200.Models
                 // Null tells the caller that building the frame failed.
                 newData = null;
             }
-            return (newData);
+            return newData;
         }
     }
 }

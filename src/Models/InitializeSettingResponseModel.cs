@@ -27,7 +27,7 @@ namespace WX_CX200.Models
             get
             {
                 // Fixed response code 0xCA.
-                return ((byte)0x00 | 202);
+                return 0xCA;
             }
         }
 
@@ -68,8 +68,8 @@ namespace WX_CX200.Models
             }
 
             // The reply is exactly 2 bytes: the code and the result.
-            int size = Marshal.SizeOf<byte>(((IResponseModel)this).Code) +
-                Marshal.SizeOf<byte>(this.Result);
+            int size = Marshal.SizeOf(Code) +
+                Marshal.SizeOf(this.Result);
             // A mismatched length rejects the frame before any index is read.
             if (_recvData.Count() != size)
             {
@@ -77,7 +77,7 @@ namespace WX_CX200.Models
             }
 
             // Rejects replies that carry another command's code.
-            if (((IResponseModel)this).Code != _recvData[0])
+            if (Code != _recvData[0])
             {
                 return false;
             }

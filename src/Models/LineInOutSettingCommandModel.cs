@@ -79,7 +79,7 @@ namespace WX_CX200.Models
             get
             {
                 // Command code 0x8F.
-                return ((byte)0x00 | 143);
+                return 0x8F;
             }
         }
 
@@ -91,13 +91,13 @@ namespace WX_CX200.Models
         {
             // Frame length is 1 + 3 + 3 + 3 = 10 with the default arrays.
             byte[] newData = new byte[
-                Marshal.SizeOf<byte>(((ICommandModel)this).Code) +
-                (Marshal.SizeOf<byte>(this.DistributionTarget[0]) * this.DistributionTarget.Length) +
-                (Marshal.SizeOf<byte>(this.NoiseGate[0]) * this.NoiseGate.Length) +
-                (Marshal.SizeOf<byte>(this.VoiceSource[0]) * this.VoiceSource.Length)];
+                Marshal.SizeOf(Code) +
+                (Marshal.SizeOf(this.DistributionTarget[0]) * this.DistributionTarget.Length) +
+                (Marshal.SizeOf(this.NoiseGate[0]) * this.NoiseGate.Length) +
+                (Marshal.SizeOf(this.VoiceSource[0]) * this.VoiceSource.Length)];
             try
             {
-                newData[0] = ((ICommandModel)this).Code;
+                newData[0] = Code;
                 // Layout: code at 0, DistributionTarget from 1, NoiseGate from 1 + its length (4),
                 // VoiceSource after that (7).
                 Buffer.BlockCopy(this.DistributionTarget, 0, newData, 1, this.DistributionTarget.Length);
@@ -110,7 +110,7 @@ namespace WX_CX200.Models
                 // Null means the frame could not be built.
                 newData = null;
             }
-            return (newData);
+            return newData;
         }
     }
 }

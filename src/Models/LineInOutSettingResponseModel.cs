@@ -27,7 +27,7 @@ namespace WX_CX200.Models
             get
             {
                 // Fixed response code 0xC7.
-                return ((byte)0x00 | 199);
+                return 0xC7;
             }
         }
 
@@ -67,8 +67,8 @@ namespace WX_CX200.Models
             }
 
             // Expected length 2: the code and the result.
-            int size = Marshal.SizeOf<byte>(((IResponseModel)this).Code) +
-                Marshal.SizeOf<byte>(this.Result);
+            int size = Marshal.SizeOf(Code) +
+                Marshal.SizeOf(this.Result);
             // Frames of any other length are rejected before they are indexed.
             if (_recvData.Count() != size)
             {
@@ -76,7 +76,7 @@ namespace WX_CX200.Models
             }
 
             // Only a reply that starts with 0xC7 passes.
-            if (((IResponseModel)this).Code != _recvData[0])
+            if (Code != _recvData[0])
             {
                 return false;
             }

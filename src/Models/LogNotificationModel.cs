@@ -43,7 +43,7 @@ namespace WX_CX200.Models
         {
             get
             {
-                return 174;
+                return 0xAE;
             }
         }
 
@@ -92,7 +92,7 @@ namespace WX_CX200.Models
                 return false;
             }
 
-            // Only a nonempty message with code 174 is required. A 1-byte message parses to an
+            // Only a nonempty message with code 0xAE is required. A 1-byte message parses to an
             // empty list.
             if (_recvData.Length == 0)
             {

@@ -42,7 +42,7 @@ namespace WX_CX200.Models
             get
             {
                 // Command code 0x88.
-                return ((byte)0x00 | 136);
+                return 0x88;
             }
         }
 
@@ -54,13 +54,13 @@ namespace WX_CX200.Models
         {
             // Frame of 4 bytes: code, CSNo, Status, Target, in that order.
             byte[] newData = new byte[
-                Marshal.SizeOf<byte>(((ICommandModel)this).Code) +
-                Marshal.SizeOf<byte>(this.CSNo) +
-                Marshal.SizeOf<byte>(this.Status) +
-                Marshal.SizeOf<byte>(this.Target)];
+                Marshal.SizeOf(Code) +
+                Marshal.SizeOf(this.CSNo) +
+                Marshal.SizeOf(this.Status) +
+                Marshal.SizeOf(this.Target)];
             try
             {
-                newData[0] = ((ICommandModel)this).Code;
+                newData[0] = Code;
                 newData[1] = this.CSNo;
                 newData[2] = this.Status;
                 newData[3] = this.Target;
@@ -71,7 +71,7 @@ namespace WX_CX200.Models
                 // Null return marks failure.
                 newData = null;
             }
-            return (newData);
+            return newData;
         }
     }
 }

@@ -28,7 +28,7 @@ namespace WX_CX200.Models
             get
             {
                 // Fixed response code 0xB5.
-                return ((byte)0x00 | 181);
+                return 0xB5;
             }
         }
 
@@ -65,8 +65,8 @@ namespace WX_CX200.Models
             }
 
             // The reply is exactly 2 bytes: the code and the result.
-            int size = Marshal.SizeOf<byte>(((IResponseModel)this).Code) +
-                Marshal.SizeOf<byte>(this.Result);
+            int size = Marshal.SizeOf(Code) +
+                Marshal.SizeOf(this.Result);
             // Any other length is rejected.
             if (_recvData.Count() != size)
             {
@@ -74,7 +74,7 @@ namespace WX_CX200.Models
             }
 
             // Replies that do not begin with 0xB5 are rejected.
-            if (((IResponseModel)this).Code != _recvData[0])
+            if (Code != _recvData[0])
             {
                 return false;
             }

@@ -22,7 +22,7 @@ namespace WX_CX200.Models
             get
             {
                 // Command code 0x82.
-                return ((byte)0x00 | 130);
+                return 0x82;
             }
         }
 
@@ -33,10 +33,10 @@ namespace WX_CX200.Models
         public byte[] CreateData()
         {
             // Frame of 2 bytes: the code, then Mode.
-            byte[] newData = new byte[Marshal.SizeOf<byte>(((ICommandModel)this).Code) + Marshal.SizeOf<byte>(this.Mode)];
+            byte[] newData = new byte[Marshal.SizeOf(Code) + Marshal.SizeOf(this.Mode)];
             try
             {
-                newData[0] = ((ICommandModel)this).Code;
+                newData[0] = Code;
                 // Mode is sent as-is. No range check is made here.
                 newData[1] = this.Mode;
             }
@@ -46,7 +46,7 @@ namespace WX_CX200.Models
                 // Null return signals failure to the caller.
                 newData = null;
             }
-            return (newData);
+            return newData;
         }
     }
 }

@@ -35,7 +35,7 @@ namespace WX_CX200.Models
             get
             {
                 // Fixed response code 0xB3.
-                return ((byte)0x00 | 179);
+                return 0xB3;
             }
         }
 
@@ -77,9 +77,9 @@ namespace WX_CX200.Models
             }
 
             // Expected length: 1 + 1 + 1 = 3 bytes.
-            int size = Marshal.SizeOf<byte>(((IResponseModel)this).Code) +
-                Marshal.SizeOf<byte>(this.Mode) +
-                Marshal.SizeOf<byte>(this.Result);
+            int size = Marshal.SizeOf(Code) +
+                Marshal.SizeOf(this.Mode) +
+                Marshal.SizeOf(this.Result);
             // The exact length is required, so 2-byte replies are rejected.
             if (_recvData.Count() != size)
             {
@@ -87,7 +87,7 @@ namespace WX_CX200.Models
             }
 
             // Only a frame starting with 0xB3 is accepted.
-            if (((IResponseModel)this).Code != _recvData[0])
+            if (Code != _recvData[0])
             {
                 return false;
             }

@@ -21,7 +21,7 @@ namespace WX_CX200.Models
         {
             get
             {
-                return 195;
+                return 0xC3;
             }
         }
 
@@ -63,11 +63,11 @@ namespace WX_CX200.Models
             }
 
             // 決められたフォーマットかどうかを判定する
-            var num = Marshal.SizeOf(Code)
+            var length = Marshal.SizeOf(Code)
                     + Marshal.SizeOf(RegStatus);
 
             // Any length other than 2 bytes is rejected.
-            if (_recvData.Count() != num)
+            if (_recvData.Count() != length)
             {
                 return false;
             }

@@ -21,7 +21,7 @@ namespace WX_CX200.Models
         {
             get
             {
-                return 146;
+                return 0x92;
             }
         }
 
@@ -36,7 +36,7 @@ namespace WX_CX200.Models
 
             try
             {
-                // The message is 2 bytes: code 146, then the unit number.
+                // The message is 2 bytes: code 0x92, then the unit number.
                 sendData[0] = Code;
                 sendData[1] = UnitNo;
             }

@@ -21,7 +21,7 @@ namespace WX_CX200.Models
         {
             get
             {
-                return 186;
+                return 0xBA;
             }
         }
 
@@ -36,7 +36,7 @@ namespace WX_CX200.Models
 
             try
             {
-                // The message is 2 bytes: code 186, then the unit number. Validate should be
+                // The message is 2 bytes: code 0xBA, then the unit number. Validate should be
                 // called first, because a 1-byte message makes Parse return false.
                 UnitNo = _recvData[1];
 
@@ -62,16 +62,16 @@ namespace WX_CX200.Models
             }
 
             // 決められたフォーマットかどうかを判定する
-            var num = Marshal.SizeOf(Code)
+            var length = Marshal.SizeOf(Code)
                     + Marshal.SizeOf(UnitNo);
 
             // The exact length must be 2 bytes.
-            if (_recvData.Count() != num)
+            if (_recvData.Count() != length)
             {
                 return false;
             }
 
-            // Byte 0 must be 186.
+            // Byte 0 must be 0xBA.
             if (Code != _recvData[0])
             {
                 return false;

@@ -21,7 +21,7 @@ namespace WX_CX200.Models
         {
             get
             {
-                return 177;
+                return 0xB1;
             }
         }
 
@@ -62,16 +62,16 @@ namespace WX_CX200.Models
                 return false;
             }
 
-            var num = Marshal.SizeOf(Code)
+            var length = Marshal.SizeOf(Code)
                     + Marshal.SizeOf(Monitoring);
 
             // The exact length must be 2 bytes.
-            if (_recvData.Count() != num)
+            if (_recvData.Count() != length)
             {
                 return false;
             }
 
-            // Byte 0 must be 177.
+            // Byte 0 must be 0xB1.
             if (Code != _recvData[0])
             {
                 return false;

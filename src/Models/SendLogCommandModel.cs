@@ -20,7 +20,7 @@ namespace WX_CX200.Models
         {
             get
             {
-                return 141;
+                return 0x8D;
             }
         }
 
@@ -35,7 +35,7 @@ namespace WX_CX200.Models
 
             try
             {
-                // The message is 2 bytes: code 141, then the requested pack count.
+                // The message is 2 bytes: code 0x8D, then the requested pack count.
                 sendData[0] = Code;
                 sendData[1] = PackCount;
 

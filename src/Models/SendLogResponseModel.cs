@@ -31,7 +31,7 @@ namespace WX_CX200.Models
         {
             get
             {
-                return 175;
+                return 0xAF;
             }
         }
 
@@ -94,13 +94,13 @@ namespace WX_CX200.Models
             }
 
 
-            var num = Marshal.SizeOf(Code)
+            var length = Marshal.SizeOf(Code)
                     + Marshal.SizeOf(Status)
                     + Marshal.SizeOf(LogCount)
                     + Marshal.SizeOf(TimeCounter);
 
             // The exact length must be 1+1+2+4 = 8 bytes.
-            if (_recvData.Count() != num)
+            if (_recvData.Count() != length)
             {
                 return false;
             }

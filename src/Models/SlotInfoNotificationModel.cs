@@ -37,7 +37,7 @@ namespace WX_CX200.Models
         {
             get
             {
-                return 162;
+                return 0xA2;
             }
         }
 
@@ -52,7 +52,7 @@ namespace WX_CX200.Models
 
             try
             {
-                // The layout is: code, outdoor unit address, then five little-endian UInt16 slot
+                // The layout is: code, CS number, then five little-endian UInt16 slot
                 // values at offsets 2, 4, 6, 8 and 10, 12 bytes in total.
                 CSNo = _recvData[1];
 
@@ -92,13 +92,13 @@ namespace WX_CX200.Models
                 return false;
             }
 
-            var num = Marshal.SizeOf(Code)
+            var length = Marshal.SizeOf(Code)
                     + Marshal.SizeOf(CSNo)
                     + Marshal.SizeOf(SlotStatus[0]) * SlotStatus.Length
                     ;
 
             // The exact length must be 1+1+2*5 = 12 bytes.
-            if (_recvData.Count() != num)
+            if (_recvData.Count() != length)
             {
                 return false;
             }

@@ -59,7 +59,7 @@ namespace WX_CX200.Models
         {
             get
             {
-                return 152;
+                return 0x98;
             }
         }
 

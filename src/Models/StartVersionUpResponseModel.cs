@@ -22,7 +22,7 @@ namespace WX_CX200.Models
         {
             get
             {
-                return 196;
+                return 0xC4;
             }
         }
 
@@ -37,7 +37,7 @@ namespace WX_CX200.Models
 
             try
             {
-                // The message is 2 bytes: code 196, then the result byte.
+                // The message is 2 bytes: code 0xC4, then the result byte.
                 Result = _recvData[1];
 
                 ret = true;
@@ -62,16 +62,16 @@ namespace WX_CX200.Models
             {
                 return false;
             }
-            var num = Marshal.SizeOf(Code)
+            var length = Marshal.SizeOf(Code)
                     + Marshal.SizeOf(Result);
 
             // The exact length must be 2 bytes.
-            if (_recvData.Count() != num)
+            if (_recvData.Count() != length)
             {
                 return false;
             }
 
-            // Byte 0 must be 196.
+            // Byte 0 must be 0xC4.
             if (Code != _recvData[0])
             {
                 return false;

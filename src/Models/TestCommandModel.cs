@@ -40,7 +40,7 @@ namespace WX_CX200.Models
         {
             get
             {
-                return 142;
+                return 0x8E;
             }
         }
 
@@ -55,7 +55,7 @@ namespace WX_CX200.Models
 
             try
             {
-                // The message is code 142 followed by the whole TESTCommand array, 101 bytes by
+                // The message is code 0x8E followed by the whole TESTCommand array, 101 bytes by
                 // default. Unused bytes are sent as zeros.
                 testData[0] = Code;
 

@@ -21,7 +21,7 @@ namespace WX_CX200.Models
         {
             get
             {
-                return 176;
+                return 0xB0;
             }
         }
 
@@ -64,7 +64,7 @@ namespace WX_CX200.Models
                 return false;
             }
 
-            // Only a nonempty message with code 176 is required. There is no fixed length.
+            // Only a nonempty message with code 0xB0 is required. There is no fixed length.
             if (_recvData.Length == 0)
             {
                 return false;
