@@ -210,13 +210,11 @@ namespace WX_CX200.Models
                     }
                 }
                 // 受信
-                var resLenRel = -1;
-                resLenRel = _ComDev.Receive(ref recvData);
+                var recvLen = _ComDev.Receive(ref recvData);
                 // 受信テレグラムバッファへの受信データ書き込み
-                var tgCount = -1;
                 // Returns how many complete telegrams are now buffered; zero or less takes the
                 // wait-and-timeout branch.
-                tgCount = _RecvTelegBuff.SetReciveData(resLenRel, recvData);
+                var tgCount = _RecvTelegBuff.SetReciveData(recvLen, recvData);
                 if(tgCount > 0)
                 {
                     //注 : 複数のコマンドを送信した場合でも同時に複数電文の受信処理を行わず、送信した順番にレスポンスを受信し、順に連続して処理を行うことは保証しています。

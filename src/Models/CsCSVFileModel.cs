@@ -1,6 +1,6 @@
 using System.IO;
 using System.Text;
-using C4 = WX_CX200.Properties.Resources;
+using WX_CX200.Properties;
 
 namespace WX_CX200.Models
 {
@@ -23,26 +23,26 @@ namespace WX_CX200.Models
                     new FileStream(filename,FileMode.Create), Encoding.GetEncoding("SHIFT_JIS")))
             {
 
-                sw.WriteLine( C4.CSV_CS_0001 );  // <list type="table">
+                sw.WriteLine( Resources.CSV_CS_0001 );  // <list type="table">
                 sw.WriteLine( string.Format(",{0},{1},{2},{3},{4}",    // <item>
-                                            C4.CSV_CS_0002,             // <term>親機No</term>
-                                            C4.CSV_CS_0003,             // <term>内線標準名称</term>
-                                            C4.CSV_CS_0004,             // <term>CS BBIC版数</term>
-                                            C4.CSV_CS_0005,             // <term>CS FPGA版数</term>
-                                            C4.CSV_CS_0006)  );         // <term>DECT端末ID</term>
+                                            Resources.CSV_CS_0002,      // <term>親機No</term>
+                                            Resources.CSV_CS_0003,      // <term>内線標準名称</term>
+                                            Resources.CSV_CS_0004,      // <term>CS BBIC版数</term>
+                                            Resources.CSV_CS_0005,      // <term>CS FPGA版数</term>
+                                            Resources.CSV_CS_0006)  );  // <term>DECT端末ID</term>
                 // One row is written per CS, 12 in all. Both lists must hold at least CS_MAX_ID
                 // entries, or indexing throws.
                 for (int i = 0; i < Define.CS_MAX_ID; i++)
                 {
-                    MngCSInfoDataModel data1 = ManagementDataModel.Instance.CSInfoLst[i];
-                    SetCSInfoDataModel data2 = SettingDataModel.Instance.CSInfoLst[i];
+                    MngCSInfoDataModel mng = ManagementDataModel.Instance.CSInfoLst[i];
+                    SetCSInfoDataModel set = SettingDataModel.Instance.CSInfoLst[i];
                     // Each row starts with an empty column, so it lines up under the header, and
                     // the CS number is 1-based.
                     sw.WriteLine(string.Format(",{0},{1},{2},{3},{4}", // <item>
-                                               i + 1, data2.CSNameStr, // <term>親機No</term
-                                               data1.BBICVersionNum,   // <term>CS BBIC版数</term>
-                                               data1.FPGAVersionNum,   // <term>CS FPGA版数</term>
-                                               data1.DectIdStr));      // <term>DECT端末ID</term>
+                                               i + 1, set.CSNameStr,   // <term>親機No</term
+                                               mng.BBICVersionNum,     // <term>CS BBIC版数</term>
+                                               mng.FPGAVersionNum,     // <term>CS FPGA版数</term>
+                                               mng.DectIdStr));        // <term>DECT端末ID</term>
                 }
                 // The using block disposes the writer anyway, so this explicit Close is redundant
                 // but harmless.

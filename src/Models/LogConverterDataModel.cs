@@ -391,215 +391,215 @@ namespace WX_CX200.Models
         /// <returns></returns>
         public static string GetLogDesc(byte logID)
         {
-            string setLocationStr = String.Empty;
+            string retVal = String.Empty;
 
             switch (logID)
             {
                 // インカム
                 case 0x00:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0000;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0000;
                     break;
                 case 0x01:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0001;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0001;
                     break;
                 case 0x02:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0002;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0002;
                     break;
                 case 0x03:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0003;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0003;
                     break;
                 case 0x04:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0004;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0004;
                     break;
                 case 0x05:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0005;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0005;
                     break;
                 case 0x06:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0006;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0006;
                     break;
                 case 0x07:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0007;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0007;
                     break;
                 case 0x08:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0008;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0008;
                     break;
                 case 0x09:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0009;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0009;
                     break;
                 case 0x0A:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_000A;
+                    retVal = Resources.ActLog_ErrorMsg_Label_000A;
                     break;
                 case 0x0B:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_000B;
+                    retVal = Resources.ActLog_ErrorMsg_Label_000B;
                     break;
                 case 0x0C:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_000C;
+                    retVal = Resources.ActLog_ErrorMsg_Label_000C;
                     break;
                 case 0x0D:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_000D;
+                    retVal = Resources.ActLog_ErrorMsg_Label_000D;
                     break;
                 case 0x0E:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_000E;
+                    retVal = Resources.ActLog_ErrorMsg_Label_000E;
                     break;
                 case 0x0F:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_000F;
+                    retVal = Resources.ActLog_ErrorMsg_Label_000F;
                     break;
                 case 0x10:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0010;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0010;
                     break;
                 case 0x11:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0011;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0011;
                     break;
                 case 0x1C:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_001C;
+                    retVal = Resources.ActLog_ErrorMsg_Label_001C;
                     break;
                 case 0x1D:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_001D;
+                    retVal = Resources.ActLog_ErrorMsg_Label_001D;
                     break;
                 case 0x1E:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_001E;
+                    retVal = Resources.ActLog_ErrorMsg_Label_001E;
                     break;
                 case 0x20:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0020;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0020;
                     break;
                 case 0x21:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0021;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0021;
                     break;
                 case 0x22:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0022;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0022;
                     break;
                 case 0x23:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0023;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0023;
                     break;
                 case 0x24:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0024;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0024;
                     break;
                 case 0x25:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0025;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0025;
                     break;
                 case 0x3F:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_003F;
+                    retVal = Resources.ActLog_ErrorMsg_Label_003F;
                     break;
                 // クラスタ
                 case 0x40:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0040;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0040;
                     break;
                 case 0x41:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0041;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0041;
                     break;
                 case 0x42:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0042;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0042;
                     break;
                 case 0x43:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0043;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0043;
                     break;
                 case 0x44:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0044;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0044;
                     break;
                 case 0x45:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0045;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0045;
                     break;
                 case 0x46:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0046;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0046;
                     break;
                 case 0x47:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0047;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0047;
                     break;
                 case 0x48:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0048;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0048;
                     break;
                 case 0x49:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0049;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0049;
                     break;
                 case 0x4A:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_004A;
+                    retVal = Resources.ActLog_ErrorMsg_Label_004A;
                     break;
                 case 0x4B:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_004B;
+                    retVal = Resources.ActLog_ErrorMsg_Label_004B;
                     break;
                 case 0x4C:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_004C;
+                    retVal = Resources.ActLog_ErrorMsg_Label_004C;
                     break;
                 case 0x4D:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_004D;
+                    retVal = Resources.ActLog_ErrorMsg_Label_004D;
                     break;
                 case 0x5F:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_005F;
+                    retVal = Resources.ActLog_ErrorMsg_Label_005F;
                     break;
                 // ｺﾝﾊﾞｰﾀ
                 case 0x60:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0060;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0060;
                     break;
                 case 0x61:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0061;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0061;
                     break;
                 case 0x62:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0062;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0062;
                     break;
                 case 0x63:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0063;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0063;
                     break;
                 case 0x64:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0064;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0064;
                     break;
                 case 0x65:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0065;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0065;
                     break;
                 case 0x70:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0070;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0070;
                     break;
                 case 0x71:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0071;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0071;
                     break;
                 case 0x72:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0072;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0072;
                     break;
                 case 0x74:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0074;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0074;
                     break;
                 case 0x7C:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_007C;
+                    retVal = Resources.ActLog_ErrorMsg_Label_007C;
                     break;
                 case 0x7E:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_007E;
+                    retVal = Resources.ActLog_ErrorMsg_Label_007E;
                     break;
                 case 0x7F:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_007F;
+                    retVal = Resources.ActLog_ErrorMsg_Label_007F;
                     break;
                 case 0x80:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0080;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0080;
                     break;
                 case 0x81:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0081;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0081;
                     break;
                 case 0x82:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0082;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0082;
                     break;
                 case 0x83:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0083;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0083;
                     break;
                 case 0x84:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0084;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0084;
                     break;
                 case 0x86:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0086;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0086;
                     break;
                 case 0x87:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0087;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0087;
                     break;
                 case 0x88:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_0088;
+                    retVal = Resources.ActLog_ErrorMsg_Label_0088;
                     break;
                 case 0x9C:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_009C;
+                    retVal = Resources.ActLog_ErrorMsg_Label_009C;
                     break;
                 case 0x9E:
-                    setLocationStr = Resources.ActLog_ErrorMsg_Label_009E;
+                    retVal = Resources.ActLog_ErrorMsg_Label_009E;
                     break;
                 case 0xFF:
                     break;
             }
-            return setLocationStr;
+            return retVal;
         }
         /// <summary>
         /// ﾛｸﾞﾒﾓ内容取得
@@ -882,7 +882,6 @@ namespace WX_CX200.Models
         public static string GetLogReason(int reasonType, byte reasonNo)
         {
             string retVal = String.Empty;
-            string[] logReason = null;
             switch (reasonType)
             {
                 case 1:	// 子機受信開始		    不使用
@@ -911,7 +910,7 @@ namespace WX_CX200.Models
                     // attempted.
                     return String.Empty; //次の配列に打ち当たった場合に脱出
             }
-            logReason = retVal.Split('/');
+            string[] logReason = retVal.Split('/');
             // A reasonNo of 0, or one above the entry count, gives an empty string instead of
             // throwing. For example, with 3 entries, 4 gives "".
             if (reasonNo == 0 || logReason == null || logReason.Length < reasonNo)

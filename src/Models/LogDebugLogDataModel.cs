@@ -73,7 +73,7 @@ namespace WX_CX200.Models
         {
             // Starts equal to INVALID_LOGCOUNT, so a fresh entry never reaches the BootTimeCounter
             // update in ParseData.
-            this.Counter = 0xFFFFFFFF;
+            this.Counter = INVALID_LOGCOUNT;
             this.LogID = INVALID_ACTLOGID;
             // Parameter length is 16 - 1 (LogID) - 4 (Counter) = 11 bytes; ParseData takes the
             // same length from offset 5.
@@ -101,9 +101,9 @@ namespace WX_CX200.Models
 
             // The counter is stored little-endian in bytes 0-3. Reversing on a big-endian host
             // keeps that order, so 01 00 00 00 reads as 1 on any host.
-            var temp = (from n in data.Take(4) select n).ToArray();
-            if (BitConverter.IsLittleEndian == false) Array.Reverse(temp);
-            this.Counter = BitConverter.ToUInt32(temp, 0);
+            var counterBytes = data.Take(4).ToArray();
+            if (BitConverter.IsLittleEndian == false) Array.Reverse(counterBytes);
+            this.Counter = BitConverter.ToUInt32(counterBytes, 0);
 
             this.LogID = data[4];
 
@@ -116,9 +116,9 @@ namespace WX_CX200.Models
                                 Marshal.SizeOf(this.Counter)
                             );
 
-            // Parsing has a side effect here. An entry with LogID 96 and a counter other than
-            // all-ones copies its counter into the shared LogDataModel instance.
-            if( this.LogID == 96 &&
+            // Parsing has a side effect here. An entry with the boot-complete LogID and a counter
+            // other than all-ones copies its counter into the shared LogDataModel instance.
+            if( this.LogID == LogDataModel.CU_BOOTCOMP_LOGID &&
                 this.Counter != LogDebugLogDataModel.INVALID_LOGCOUNT)
             {
                 LogDataModel.Instance.BootTimeCounter = this.Counter;

@@ -93,13 +93,13 @@ namespace WX_CX200.Models
         {
             var loc = 0;
             var ret = true;
-            ret &= SystemInfo.ParseData(data.Skip(loc).Take(2).ToArray());
-            loc += 2;
+            ret &= SystemInfo.ParseData(data.Skip(loc).Take(MngSystemInfoDataModel.DATALEN).ToArray());
+            loc += MngSystemInfoDataModel.DATALEN;
             // Returns false at the first failing section. Sections already parsed keep their new
             // values, and a list being filled holds only the entries read so far.
             if (!ret) { return ret; }
-            ret &= CUInfo.ParseData(data.Skip(loc).Take(14).ToArray());
-            loc += 14;
+            ret &= CUInfo.ParseData(data.Skip(loc).Take(MngCUInfoDataModel.DATALEN).ToArray());
+            loc += MngCUInfoDataModel.DATALEN;
             if (!ret) { return ret; }
             // The list is rebuilt from the block and replaces the empty records made by
             // Initialize.
@@ -107,8 +107,8 @@ namespace WX_CX200.Models
             for (int i = 0; i < Define.CS_MAX_ID; i++)
             {
                 var model = new MngCSInfoDataModel();
-                ret &= model.ParseData(data.Skip(loc).Take(13).ToArray());
-                loc += 13;
+                ret &= model.ParseData(data.Skip(loc).Take(MngCSInfoDataModel.DATALEN).ToArray());
+                loc += MngCSInfoDataModel.DATALEN;
                 if (!ret) { return ret; }
                 CSInfoLst.Add(model);
             }
@@ -116,20 +116,20 @@ namespace WX_CX200.Models
             for (int i = 0; i < Define.INCOM_MAX_ID; i++)
             {
                 var model = new MngIncomInfoDataModel();
-                ret &= model.ParseData(data.Skip(loc).Take(6).ToArray());
-                loc += 6;
+                ret &= model.ParseData(data.Skip(loc).Take(MngIncomInfoDataModel.DATALEN).ToArray());
+                loc += MngIncomInfoDataModel.DATALEN;
                 if (!ret) { return ret; }
                 IncomInfoLst.Add(model);
             }
-            ret &= CMInfo.ParseData(data.Skip(loc).Take(9).ToArray());
-            loc += 9;
+            ret &= CMInfo.ParseData(data.Skip(loc).Take(MngCMInfoDataModel.DATALEN).ToArray());
+            loc += MngCMInfoDataModel.DATALEN;
             if (!ret) { return ret; }
             VoiceCallInfoLst.Clear();
             for (int i = 0; i < LISTMAX_VoiceCallInfo; i++)
             {
                 var model = new MngVoiceCallInfoDataModel();
-                ret &= model.ParseData(data.Skip(loc).Take(2).ToArray());
-                loc += 2;
+                ret &= model.ParseData(data.Skip(loc).Take(MngVoiceCallInfoDataModel.DATALEN).ToArray());
+                loc += MngVoiceCallInfoDataModel.DATALEN;
                 if (!ret) { return ret; }
                 // Slots with call type 0 are dropped. The list can then hold fewer than seven
                 // entries, and ToByte writes fewer bytes than were read.
@@ -138,34 +138,34 @@ namespace WX_CX200.Models
                     VoiceCallInfoLst.Add(model);
                 }
             }
-            ret &= VoiceCallCount.ParseData(data.Skip(loc).Take(3).ToArray());
-            loc += 3;
+            ret &= VoiceCallCount.ParseData(data.Skip(loc).Take(MngVoiceCallCountDataModel.DATALEN).ToArray());
+            loc += MngVoiceCallCountDataModel.DATALEN;
             if (!ret) { return ret; }
             CSPortInfoLst.Clear();
             for (int i = 0; i < LISTMAX_CSPortInfo; i++)
             {
                 var model = new MngCSPortInfoDataModel();
-                ret &= model.ParseData(data.Skip(loc).Take(1).ToArray());
-                loc += 1;
+                ret &= model.ParseData(data.Skip(loc).Take(MngCSPortInfoDataModel.DATALEN).ToArray());
+                loc += MngCSPortInfoDataModel.DATALEN;
                 if (!ret) { return ret; }
                 CSPortInfoLst.Add(model);
             }
-            ret &= LivingCheckInfo.ParseData(data.Skip(loc).Take(2).ToArray());
-            loc += 2;
+            ret &= LivingCheckInfo.ParseData(data.Skip(loc).Take(MngLivingCheckInfoDataModel.DATALEN).ToArray());
+            loc += MngLivingCheckInfoDataModel.DATALEN;
             if (!ret) { return ret; }
-            ret &= MonitorInfo.ParseData(data.Skip(loc).Take(1).ToArray());
-            loc += 1;
+            ret &= MonitorInfo.ParseData(data.Skip(loc).Take(MngMonitorInfoDataModel.DATALEN).ToArray());
+            loc += MngMonitorInfoDataModel.DATALEN;
             if (!ret) { return ret; }
             ErrorInfoLst.Clear();
             for (int i = 0; i < LISTMAX_ErrorInfo; i++)
             {
                 var model = new MngErrorInfoDataModel();
-                ret &= model.ParseData(data.Skip(loc).Take(16).ToArray());
-                loc += 16;
+                ret &= model.ParseData(data.Skip(loc).Take(MngErrorInfoDataModel.DATALEN).ToArray());
+                loc += MngErrorInfoDataModel.DATALEN;
                 if (!ret) { return ret; }
                 // Keeps only nonzero IDs that LogConverterDataModel.CheckErrorInfo accepts. The
                 // other slots are left out, but loc still moves past their 16 bytes.
-                if ((model.ErrorID != 0) && LogConverterDataModel.CheckErrorInfo(model.ErrorID)) 
+                if ((model.ErrorID != MngErrorInfoDataModel.INVALID_ERRID) && LogConverterDataModel.CheckErrorInfo(model.ErrorID)) 
                 {
                     ErrorInfoLst.Add(model);
                 }
@@ -226,7 +226,7 @@ namespace WX_CX200.Models
                 item.DectId[2] = 0x76;
                 item.DectId[3] = 0x65;
                 item.DectId[4] = 0x43;
-                item.CSStatus = 1;
+                item.CSStatus = (byte)CSConnect.Connected;
             }
         }
 

@@ -67,7 +67,7 @@ namespace WX_CX200.Models
             {
                 // Needs status 1 and a non-empty ID. Bytes 01 23 45 67 89 give "0123456789", two
                 // upper-case hex digits per byte.
-                if (this.CSStatus == 1 &&
+                if (this.CSStatus == (byte)CSConnect.Connected &&
                     this.IsDectIdEmpty == false)
                 {
                     return String.Format("{0:X2}{1:X2}{2:X2}{3:X2}{4:X2}",
@@ -97,7 +97,7 @@ namespace WX_CX200.Models
             {
                 // Uses the same test as DectIdStr, so an all-zero ID hides the versions even when
                 // status is 1.
-                if (this.CSStatus == 1 &&
+                if (this.CSStatus == (byte)CSConnect.Connected &&
                     this.IsDectIdEmpty == false)
                 {
                     return Utils.GetVersionStr(this.BBICVersion);
@@ -115,7 +115,7 @@ namespace WX_CX200.Models
         {
             get
             {
-                if (this.CSStatus == 1 &&
+                if (this.CSStatus == (byte)CSConnect.Connected &&
                     this.IsDectIdEmpty == false)
                 {
                     return Utils.GetVersionStr(this.FPGAVersion);
@@ -146,7 +146,7 @@ namespace WX_CX200.Models
         {
             // Goes through the CSStatus setter, so PropertyChanged is raised on every Initialize
             // call.
-            this.CSStatus = 0;
+            this.CSStatus = (byte)CSConnect.Unconnected;
             this.DectId = new byte[5];
             this.PHSDetectionStatus = 0;
             this.BBICVersion = new byte[3];

@@ -120,9 +120,9 @@ namespace WX_CX200.Models
 
             // The counter is little-endian in bytes 10-13, so 10 27 00 00 reads as 0x2710 = 10000.
             // Reversal on big-endian hosts keeps this order.
-            var temp = (from n in data.Skip(10).Take(4) select n).ToArray();
-            if (BitConverter.IsLittleEndian == false) Array.Reverse(temp);
-            this.LogCounter = BitConverter.ToUInt32(temp, 0);
+            var logCounterBytes = data.Skip(10).Take(4).ToArray();
+            if (BitConverter.IsLittleEndian == false) Array.Reverse(logCounterBytes);
+            this.LogCounter = BitConverter.ToUInt32(logCounterBytes, 0);
 
             return true;
         }
@@ -142,9 +142,9 @@ namespace WX_CX200.Models
             cMsgSysInfoData.AddRange(this.FPGAVersion);
 
             // Written back little-endian, so ToByte ends with the same 4 bytes ParseData read.
-            var b = BitConverter.GetBytes(this.LogCounter);
-            if (BitConverter.IsLittleEndian == false) Array.Reverse(b);
-            cMsgSysInfoData.AddRange(b);
+            var logCounterBytes = BitConverter.GetBytes(this.LogCounter);
+            if (BitConverter.IsLittleEndian == false) Array.Reverse(logCounterBytes);
+            cMsgSysInfoData.AddRange(logCounterBytes);
 
             return cMsgSysInfoData.ToArray();
         }

@@ -61,8 +61,8 @@ namespace WX_CX200.Models
         /// </summary>
         public void Initialize()
         {
-            this.Counter = 0;
-            this.ErrorID = 0;
+            this.Counter = INVALID_ERRCOUNT;
+            this.ErrorID = INVALID_ERRID;
             // 11 = 16 - 4 (Counter) - 1 (ErrorID).
             this.Param = new byte[11];
         }
@@ -83,9 +83,9 @@ namespace WX_CX200.Models
             }
 
             // Counter is little-endian in bytes 0-3, so 05 00 00 00 reads as 5 on any host.
-            var temp = (from n in data.Take(4) select n).ToArray();
-            if (BitConverter.IsLittleEndian == false) Array.Reverse(temp);
-            this.Counter = BitConverter.ToUInt32(temp, 0);
+            var counterBytes = data.Take(4).ToArray();
+            if (BitConverter.IsLittleEndian == false) Array.Reverse(counterBytes);
+            this.Counter = BitConverter.ToUInt32(counterBytes, 0);
 
             this.ErrorID = data[4];
             this.Param = Utils.BufCopy(data, 5, 11);

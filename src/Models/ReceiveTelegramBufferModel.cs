@@ -163,14 +163,12 @@ namespace WX_CX200.Models
             // little-endian payload length and are reversed on big-endian hosts.
             var lendata = _RecvData.ToArray().Take(TELEGRAMLENGTH_LENGTH).ToArray();
 
-            ushort payloadLen = 0;
-
             // ペイロード長格納フィールドをushort型に変換
             if (BitConverter.IsLittleEndian == false)
             {
                 Array.Reverse(lendata);
             }
-            payloadLen = BitConverter.ToUInt16(lendata, TELEGRAMLENGTH_POS);
+            ushort payloadLen = BitConverter.ToUInt16(lendata, TELEGRAMLENGTH_POS);
 
             // ペイロード長検査を実施
             if ((payloadLen < (WITHOUT_PAYLOAD_TELEGRAM_LENGTH - TELEGRAMLENGTH_LENGTH))

@@ -16,11 +16,8 @@ namespace WX_CX200.Models
         /// <returns>送出データ</returns>
         public byte[] SetSendData(byte[] _send)
         {
-            byte allBlockNum = 0;
-
             // 送信データを規定バイト分で分割する
-            var divLen = _send.Count() / 1019;
-            allBlockNum = (byte)divLen;
+            byte allBlockNum = (byte)(_send.Count() / 1019);
 
             if (_send.Count() - (allBlockNum * 1019) > 0)
             {
@@ -28,12 +25,11 @@ namespace WX_CX200.Models
             }
 
             int copyPoint = 0;
-            int telLen = _send.Count();
 
             byte[] sendsum = new byte[0];
 
             // ペイロード長=制御データ(3バイト)+取得データ+XOR(1バイト)
-            int allLen = telLen;
+            int allLen = _send.Count();
 
             for (int blockNo = 1; blockNo <= allBlockNum; blockNo++)
             {
@@ -62,7 +58,7 @@ namespace WX_CX200.Models
                 sendData[3] = allBlockNum;
 
                 // 元データを本文にコピー
-                Buffer.BlockCopy(_send, copyPoint, sendData, 4, (int)length);
+                Buffer.BlockCopy(_send, copyPoint, sendData, 4, length);
                 // XOR演算
                 var xor = calcXOR(sendData);
 

@@ -128,7 +128,7 @@ namespace WX_CX200.Models
             this.IncomName = new byte[32];
             this.DectId = new byte[5];
             // Group defaults to 1, not 0, and ToByte sends 1 until a parse replaces it.
-            this.Group = 1;
+            this.Group = (byte)IncomGroupType.G1;
         }
 
         /// <summary>

@@ -59,9 +59,9 @@ namespace WX_CX200.Models
         public void Initialize()
         {
             // These defaults encode as 03 0A 00, because byte 1 is 2 | (1 << 3) = 0x0A.
-            this.Mode = 3;
-            this.ToneVolume = 2;
-            this.BeepOffOn = 1;
+            this.Mode = (byte)GroupOperationMode.None;
+            this.ToneVolume = (byte)Models.ToneVolume.MID;
+            this.BeepOffOn = (byte)Models.BeepOffOn.ON;
             this.DNR = 0;
         }
 

@@ -80,8 +80,8 @@ namespace WX_CX200.Models
             int index = 0;
             bool ret = true;
             /* System情報 */
-            ret &= SystemSetting.ParseData(data.Skip(index).Take(3).ToArray());
-            index += 3;
+            ret &= SystemSetting.ParseData(data.Skip(index).Take(SetSystemSettingDataModel.DATALEN).ToArray());
+            index += SetSystemSettingDataModel.DATALEN;
             if(!ret)
             {
                 return ret;
@@ -89,63 +89,63 @@ namespace WX_CX200.Models
            
             /* LineIn情報 */
             List<SetLineInControlInfoDataModel> lineInInfoLst = new List<SetLineInControlInfoDataModel>();
-            for (int lineIndex = 0; lineIndex < 3; ++lineIndex)
+            for (int lineIndex = 0; lineIndex < LISTMAX_LineInInfo; ++lineIndex)
             {
-                SetLineInControlInfoDataModel tmp = new SetLineInControlInfoDataModel();
+                SetLineInControlInfoDataModel model = new SetLineInControlInfoDataModel();
                 // A short array is not rejected here, because Take simply yields fewer bytes.
-                ret &= tmp.ParseData(data.Skip(index).Take(2).ToArray());
-                index += 2;
+                ret &= model.ParseData(data.Skip(index).Take(SetLineInControlInfoDataModel.DATALEN).ToArray());
+                index += SetLineInControlInfoDataModel.DATALEN;
                 if (!ret)
                 {
                     return ret;
                 }
 
-                lineInInfoLst.Add(tmp);
+                lineInInfoLst.Add(model);
             }
 
             /* LineOut情報 */
             List<SetLineOutControlInfoDataModel> lineOutInfoLst = new List<SetLineOutControlInfoDataModel>();
-            for (int lineIndex = 0; lineIndex < 3; ++lineIndex)
+            for (int lineIndex = 0; lineIndex < LISTMAX_LineOutInfo; ++lineIndex)
             {
-                SetLineOutControlInfoDataModel tmp = new SetLineOutControlInfoDataModel();
-                ret &= tmp.ParseData(data.Skip(index).Take(1).ToArray());
-                index += 1;
+                SetLineOutControlInfoDataModel model = new SetLineOutControlInfoDataModel();
+                ret &= model.ParseData(data.Skip(index).Take(SetLineOutControlInfoDataModel.DATALEN).ToArray());
+                index += SetLineOutControlInfoDataModel.DATALEN;
                 if (!ret)
                 {
                     return ret;
                 }
 
-                lineOutInfoLst.Add(tmp);
+                lineOutInfoLst.Add(model);
             }
 
             /* CS情報 */
             List<SetCSInfoDataModel> csInfoLst = new List<SetCSInfoDataModel>();
             for (int csIndex = 0; csIndex < Define.CS_MAX_ID; ++csIndex)
             {
-                SetCSInfoDataModel tmp = new SetCSInfoDataModel();
-                ret &= tmp.ParseData(data.Skip(index).Take(33).ToArray());
-                index += 33;
+                SetCSInfoDataModel model = new SetCSInfoDataModel();
+                ret &= model.ParseData(data.Skip(index).Take(SetCSInfoDataModel.DATALEN).ToArray());
+                index += SetCSInfoDataModel.DATALEN;
                 if (!ret)
                 {
                     return ret;
                 }
 
-                csInfoLst.Add(tmp);
+                csInfoLst.Add(model);
             }
 
             /* 入力品種情報 */
             List<SetIncomInfoDataModel> incomInfoLst = new List<SetIncomInfoDataModel>();
             for (int incomIndex = 0; incomIndex < Define.INCOM_MAX_ID; ++incomIndex)
             {
-                SetIncomInfoDataModel tmp = new SetIncomInfoDataModel();
-                ret &= tmp.ParseData(data.Skip(index).Take(38).ToArray());
-                index += 38;
+                SetIncomInfoDataModel model = new SetIncomInfoDataModel();
+                ret &= model.ParseData(data.Skip(index).Take(SetIncomInfoDataModel.DATALEN).ToArray());
+                index += SetIncomInfoDataModel.DATALEN;
                 if (!ret)
                 {
                     return ret;
                 }
 
-                incomInfoLst.Add(tmp);
+                incomInfoLst.Add(model);
             }
 
             // The lists are replaced only once every section has parsed, so a failed parse keeps
@@ -194,15 +194,15 @@ namespace WX_CX200.Models
 
         public void SetSkipDummyData()
         {
-            // Writes the same five fixed values into every input entry, so DectId must hold at
+            // Writes the same five fixed values into every handset entry, so DectId must hold at
             // least five elements.
             foreach (var info in IncomInfoLst)
             {
-                info.DectId[0] = 18;
-                info.DectId[1] = 35;
-                info.DectId[2] = 52;
-                info.DectId[3] = 69;
-                info.DectId[4] = 86;
+                info.DectId[0] = 0x12;
+                info.DectId[1] = 0x23;
+                info.DectId[2] = 0x34;
+                info.DectId[3] = 0x45;
+                info.DectId[4] = 0x56;
             }
         }
 

@@ -24,7 +24,7 @@ namespace WX_CX200.Models
         {
             // Only bits 0 to 11 are read; bit i sets slot i to "●" when 1 and to "" when 0, so
             // 0x0005 marks slots 1 and 3. The list must hold at least 12 items.
-            for(int i=0; i<12; ++i)
+            for(int i=0; i<Define.CS_MAX_ID; ++i)
             {
                 UInt16 state = (UInt16)((data >> i) & 1);
                 Items[i].State = state == 0 ? "" : "●";

@@ -197,8 +197,8 @@ namespace WX_CX200.Models
                 sWriter.WriteLine("");
                 sWriter.WriteLine(Properties.Resources.CSV_SysSetting_0032);
                 // Any nonzero BeepOffOn counts as on.
-                string toneOO = SettingDataModel.Instance.SystemSetting.BeepOffOn == 0 ? Properties.Resources.SysSetting_Radio_0011 : Properties.Resources.SysSetting_Radio_0012;
-                sWriter.WriteLine(",{0},{1}", Properties.Resources.CSV_SysSetting_0033, toneOO);
+                string beepStr = SettingDataModel.Instance.SystemSetting.BeepOffOn == 0 ? Properties.Resources.SysSetting_Radio_0011 : Properties.Resources.SysSetting_Radio_0012;
+                sWriter.WriteLine(",{0},{1}", Properties.Resources.CSV_SysSetting_0033, beepStr);
 
                 // DNR
                 sWriter.WriteLine("");

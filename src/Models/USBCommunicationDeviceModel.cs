@@ -248,7 +248,7 @@ namespace WX_CX200.Models
         {
             // -1 stays the result when not connected or on any exception, including one thrown by
             // the native read.
-            long recvLen = -1;
+            int recvLen = -1;
 
             try
             {
@@ -272,7 +272,7 @@ namespace WX_CX200.Models
 
                     if (recvLen > 0)
                     {
-                        DebugLogger.Instance.WriteDebugLog(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "RecvData:" + BitConverter.ToString(_data, 0, (int)recvLen));
+                        DebugLogger.Instance.WriteDebugLog(DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss") + "RecvData:" + BitConverter.ToString(_data, 0, recvLen));
                     }
                 }
             }
@@ -280,7 +280,7 @@ namespace WX_CX200.Models
             {
                 recvLen = -1;
             }
-            return (int)recvLen;
+            return recvLen;
         }
 
         #endregion

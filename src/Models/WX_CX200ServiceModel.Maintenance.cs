@@ -254,8 +254,8 @@ namespace WX_CX200.Models
         public void TestCommandSend(string command)
         {
             var cmd = new TestCommandModel();
-            byte[] text = Encoding.ASCII.GetBytes(command ?? string.Empty);
-            Array.Copy(text, cmd.TESTCommand, Math.Min(text.Length, cmd.TESTCommand.Length));
+            byte[] commandBytes = Encoding.ASCII.GetBytes(command ?? string.Empty);
+            Array.Copy(commandBytes, cmd.TESTCommand, Math.Min(commandBytes.Length, cmd.TESTCommand.Length));
             var rsp = new TestResponseModel();
             request(cmd, rsp, r =>
             {

@@ -468,7 +468,7 @@ namespace WX_CX200.Models
                     info.BBICVersion = bbic;
                     info.FPGAVersion = fpga;
                     info.PHSDetectionStatus = phs;
-                    if (status == 0)
+                    if (status == (byte)CSConnect.Unconnected)
                     {
                         // The handsets of a CS that went away are no longer connected.
                         foreach (var incom in ManagementDataModel.Instance.IncomInfoLst.Where(i => i.CSNo == cs))
@@ -484,7 +484,7 @@ namespace WX_CX200.Models
                 var error = new MngErrorInfoDataModel { Counter = m.Counter, ErrorID = m.ID, Param = (byte[])m.Error.Clone() };
                 return () =>
                 {
-                    if (error.ErrorID != 0 && LogConverterDataModel.CheckErrorInfo(error.ErrorID))
+                    if (error.ErrorID != MngErrorInfoDataModel.INVALID_ERRID && LogConverterDataModel.CheckErrorInfo(error.ErrorID))
                     {
                         ManagementDataModel.Instance.ErrorInfoLst.Add(error);
                     }

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Input;
 using WX_CX200.Models;
 using WX_CX200.Modules;
-using C4 = WX_CX200.Properties.Resources;
 using Enum = WX_CX200.Modules.EnumValue;
 
 namespace WX_CX200.ViewModels
