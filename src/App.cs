@@ -43,8 +43,7 @@ namespace WX_CX200
 
                     base.OnStartup(e);
 
-                    var test = new ToolManagementWindow();
-                    test.Show();
+                    new ToolManagementWindow().Show();
                 }
                 else
                 {
@@ -53,10 +52,10 @@ namespace WX_CX200
                 }
 
             }
-            catch (Exception transfer)
+            catch (Exception ex)
             {
                 // Logging may not have started yet, so the stack trace goes to Trace.
-                Trace.WriteLine(transfer.StackTrace);
+                Trace.WriteLine(ex.StackTrace);
                 Application.Current.Shutdown();
             }
         }

@@ -70,7 +70,7 @@ namespace WX_CX200.Models
                 return false;
             }
 
-            // Marshal.SizeOf<byte> is 1, so the expected length is 1 (code) + 1 (result) = 2
+            // Marshal.SizeOf of a byte is 1, so the expected length is 1 (code) + 1 (result) = 2
             // bytes.
             int size = Marshal.SizeOf(Code) +
                 Marshal.SizeOf(this.Result);

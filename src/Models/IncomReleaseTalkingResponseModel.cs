@@ -70,7 +70,7 @@ namespace WX_CX200.Models
                 return false;
             }
 
-            // Expected length is 1 (code) + 1 (result) = 2, because Marshal.SizeOf<byte> is 1.
+            // Expected length is 1 (code) + 1 (result) = 2, because Marshal.SizeOf of a byte is 1.
             int size = Marshal.SizeOf(Code) +
                 Marshal.SizeOf(this.Result);
             // Any other length is rejected, including frames that start with the correct code.

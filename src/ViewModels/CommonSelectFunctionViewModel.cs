@@ -173,11 +173,7 @@ namespace WX_CX200.ViewModels
         /// </summary>
         private Boolean judgeCurrentFunctionView(ViewFunction targetView)
         {
-            var answer = false;
-            if ( targetView == _CurrentFunctionView ) {
-                answer = true;
-            }
-            return answer;
+            return targetView == _CurrentFunctionView;
         }
 
         /// <summary>

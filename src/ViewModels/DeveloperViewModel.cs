@@ -613,7 +613,7 @@ namespace WX_CX200.ViewModels
         /// <summary>
         /// スロット状態監視通知
         /// </summary>
-        /// <param name="_id">IPEI</param>
+        /// <param name="_id">CS番号</param>
         /// <param name="_slot">スロット情報</param>
         private void evtSlotNotification(byte _id, List<ushort> _slot)
         {
@@ -627,12 +627,7 @@ namespace WX_CX200.ViewModels
                 }
                 if (selectedSlotCs != null)
                 {
-
-                    byte portNo = 0;
-
-                    portNo = selectedSlotCs.PortNo;
-
-                    if (_id == portNo)
+                    if (_id == selectedSlotCs.PortNo)
                     {
                         //スロット情報の監視
                         _slotData = _slot;
@@ -657,12 +652,7 @@ namespace WX_CX200.ViewModels
                 }
                 if (selectedRssiCs != null)
                 {
-
-                    byte portNo = 0;
-
-                    portNo = selectedRssiCs.PortNo;
-
-                    if (_id == portNo)
+                    if (_id == selectedRssiCs.PortNo)
                     {
                         //受信レベルの監視
                         SetRSSIItems(_id, _rssi);
@@ -717,10 +707,10 @@ namespace WX_CX200.ViewModels
         /// <param name="_resRet">応答種別</param>
         private void evtLineInOutSettingResult(int _callFrom, ResponseResult _resRet)
         {
-            // Only replies to a request made with caller code 3 are handled; replies for other
-            // screens are ignored. This method does not itself move to the UI thread, so each
+            // Only replies to a request made from the Maintenance screen are handled; replies for
+            // other screens are ignored. This method does not itself move to the UI thread, so each
             // branch dispatches its UI work.
-            if (_callFrom != 3)
+            if (_callFrom != (int)CommonSelectFunctionViewModel.ViewFunction.Maintenance)
             {
                 return;
             }
@@ -816,9 +806,9 @@ namespace WX_CX200.ViewModels
                 return;
             }
 
-            CSStatusDataModel cSStatus = InitCSData(id);
+            CSStatusDataModel csStatus = InitCSData(id);
 
-            if (cSStatus != null)
+            if (csStatus != null)
             {
                 //CS番号昇順で挿入する
                 for (int i = 0; i < CSItems.Count; i++)
@@ -829,13 +819,13 @@ namespace WX_CX200.ViewModels
                     }
                     else if (CSItems[i].PortNo > id)
                     {
-                        CSItems.Insert(i, cSStatus);
+                        CSItems.Insert(i, csStatus);
                         return;
                     }
                 }
 
                 //追加CSがListの一番下に来る場合
-                CSItems.Add(cSStatus);
+                CSItems.Add(csStatus);
             }
         }
 
@@ -912,7 +902,7 @@ namespace WX_CX200.ViewModels
             }
 
             //スロット状態監視データと処理が合わないときは処理しない
-            if (_slotData.Count != 5)
+            if (_slotData.Count != SLOTSTATUS_NUM)
             {
                 return;
             }
@@ -1024,12 +1014,12 @@ namespace WX_CX200.ViewModels
 
             for (int i = 0; i < SettingDataModel.Instance.LineInInfoLst.Count; i++)
             {
-                SysNoiseGateControlDataModel tmpNoisegateLst = new SysNoiseGateControlDataModel();
-                tmpNoisegateLst.LineInNo = (byte)(i + 1);
-                tmpNoisegateLst.NoiseGate = SettingDataModel.Instance.LineInInfoLst[i].NoiseGate;
-                tmpNoisegateLst.IsModify = false;
-                tmpNoisegateLst.clsParent = this;
-                _NoisegateSettings.Add(tmpNoisegateLst);
+                SysNoiseGateControlDataModel noiseGateRow = new SysNoiseGateControlDataModel();
+                noiseGateRow.LineInNo = (byte)(i + 1);
+                noiseGateRow.NoiseGate = SettingDataModel.Instance.LineInInfoLst[i].NoiseGate;
+                noiseGateRow.IsModify = false;
+                noiseGateRow.clsParent = this;
+                _NoisegateSettings.Add(noiseGateRow);
             }
             // Reloading counts as no list edit, and this also resets IsModify through
             // ResetIsModify.
@@ -1060,7 +1050,7 @@ namespace WX_CX200.ViewModels
         /// <param name="id">CS番号</param>
         private void UpdateCSConnect(byte id)
         {
-            bool isAdd = false;
+            bool isListed = false;
 
             // A connect notification adds the base station only if it is not already listed, which
             // keeps repeated notifications from creating duplicates.
@@ -1068,12 +1058,12 @@ namespace WX_CX200.ViewModels
             {
                 if (CSItems[i].PortNo == id)
                 {
-                    isAdd = true;
+                    isListed = true;
                     break;
                 }
             }
 
-            if (!isAdd)
+            if (!isListed)
             {
                 AddCS(id);
                 OnPropertyChanged("CSItems");

@@ -217,7 +217,7 @@ namespace WX_CX200.ViewModels
         /// </summary>
         public bool IsModifyCheck()
         {
-            return (SelectedTabIndex == 0 && IsModify) || (SelectedTabIndex == 1 && IsCSModify) ? true : false;
+            return (SelectedTabIndex == 0 && IsModify) || (SelectedTabIndex == 1 && IsCSModify);
         }
 
         public void ModifyChange(int mode, bool isModify)
@@ -381,7 +381,7 @@ namespace WX_CX200.ViewModels
                 {
                     // A port whose CSStatus is not 0 keeps its row; the loop stops without
                     // removing anything.
-                    if(ManagementDataModel.Instance.CSInfoLst[id-1].CSStatus != 0)
+                    if(ManagementDataModel.Instance.CSInfoLst[id-1].CSStatus != (byte)CSConnect.Unconnected)
                     {
                         break;
                     }

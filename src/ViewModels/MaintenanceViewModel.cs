@@ -51,7 +51,7 @@ namespace WX_CX200.ViewModels
         /// <summary>
         /// 他プロセス使用中エラー
         /// </summary>
-        private const uint ERR_USE_ANOTHERPROC = 2147942432u;
+        private const uint ERR_USE_ANOTHERPROC = 0x80070020u;
 
         /// <summary>
         /// Debugログデータコレクション
@@ -161,7 +161,7 @@ namespace WX_CX200.ViewModels
                     // update never begins.
                     _progDlgVM.LoadedVersionupDialog += onLoadedVerupDialog;
 
-                    _VersionupProgressDialogHandler = (new VersionupProgressDialog());
+                    _VersionupProgressDialogHandler = new VersionupProgressDialog();
                     _VersionupProgressDialogHandler.DataContext = _progDlgVM;
                     _VersionupProgressDialogHandler.Owner = Utils.GetAppWindowHandler();
                     _VersionupProgressDialogHandler.WindowStartupLocation = System.Windows.WindowStartupLocation.CenterScreen;
@@ -219,8 +219,7 @@ namespace WX_CX200.ViewModels
             VersionupTarget target = VersionupTarget.NONE;
 
             // ターゲットパス 選択
-            ViewTargetDevice _selectedTargetDev = this._CurrentTargetDev;
-            switch (_selectedTargetDev) {
+            switch (this._CurrentTargetDev) {
                 case ViewTargetDevice.CenterUnit:
                     filePath = this._verUpFilePathCU;
                     unit = VersionupTargetUnit.CU;
@@ -273,7 +272,7 @@ namespace WX_CX200.ViewModels
             }
 
             // バージョンアップ開始要求
-            if ((unit > 0) || (target > 0)) {
+            if ((unit != VersionupTargetUnit.NONE) || (target != VersionupTarget.NONE)) {
                 // StartVersionup returns 0 when it has started, 1, -2 or -3 for the cases below,
                 // and anything else is a generic failure.
                 retval = WX_CX200ServiceModel.Instance.StartVersionup(filePath, unit, target);
@@ -461,11 +460,11 @@ namespace WX_CX200.ViewModels
                 // The displayed text is mapped to the index by comparing resource strings, so a
                 // change to these resources changes the mapping. Unknown text selects CU.
                 if (value == WX_CX200.Properties.Resources.Maintenance_CmbBox_0002) {
-                    SelectedDeviceIndex = 1;
+                    SelectedDeviceIndex = (int)ViewTargetDevice.AntennaStation;
                 } else if (value == WX_CX200.Properties.Resources.Maintenance_CmbBox_0003) {
-                    SelectedDeviceIndex = 2;
+                    SelectedDeviceIndex = (int)ViewTargetDevice.CenterMike;
                 } else {
-                    SelectedDeviceIndex = 0;
+                    SelectedDeviceIndex = (int)ViewTargetDevice.CenterUnit;
                 }
             }
         }
@@ -1032,8 +1031,8 @@ namespace WX_CX200.ViewModels
                 if (_CSSettings[i].CSNo == id)
                 {
                     if ((ManagementDataModel.Instance.CSInfoLst[id - 1].CSStatus == (byte)CSConnect.Unconnected)
-                     || (ManagementDataModel.Instance.CSInfoLst[id - 1].CSStatus == (byte)2)
-                     || (ManagementDataModel.Instance.CSInfoLst[id - 1].CSStatus == (byte)3))
+                     || (ManagementDataModel.Instance.CSInfoLst[id - 1].CSStatus == 2)
+                     || (ManagementDataModel.Instance.CSInfoLst[id - 1].CSStatus == 3))
                     {
                         _CSSettings.Remove(_CSSettings[i]);
                     }

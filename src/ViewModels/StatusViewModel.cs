@@ -116,7 +116,7 @@ namespace WX_CX200.ViewModels
                 {
                     // Only unit numbers 1 to 100 count as headsets for this flag. Other numbers do
                     // not enable the release-all action.
-                    if (vo.UnitNo > 0 && vo.UnitNo <= 100)
+                    if (vo.UnitNo > 0 && vo.UnitNo <= Define.INCOM_MAX_ID)
                     {
                         return true;
                     }
@@ -623,10 +623,10 @@ namespace WX_CX200.ViewModels
                 if (incom.IncomCMNo == 0 ||
                     disp == DISPLAY_ALL ||
                     ((disp == DISPLAY_G1 &&
-                     incom.SetIncomInfo.Group == 1 &&
+                     incom.SetIncomInfo.Group == (byte)IncomGroupType.G1 &&
                      incom.MngIncomInfo.CSNo != 0) ||
                     (disp == DISPLAY_G2 &&
-                     incom.SetIncomInfo.Group == 2 &&
+                     incom.SetIncomInfo.Group == (byte)IncomGroupType.G2 &&
                      incom.MngIncomInfo.CSNo != 0)))
                 {
                     CMIncomStatusList.Add(incom);
@@ -946,9 +946,9 @@ namespace WX_CX200.ViewModels
                                 m.UpdateItem("Group");
                             }
 
-                            // In mode 3 only the all view is kept, so a group view is switched
+                            // With no grouping only the all view is kept, so a group view is switched
                             // back.
-                            if (WX_CX200.Models.SettingDataModel.Instance.SystemSetting.Mode == 3 && !this.IsAllDisp)
+                            if (WX_CX200.Models.SettingDataModel.Instance.SystemSetting.Mode == (byte)GroupOperationMode.None && !this.IsAllDisp)
                             {
                                 this.IsAllDisp = true;
                             }

@@ -10,17 +10,17 @@ namespace WX_CX200.ViewModels
         public byte GroupSelect { get; set; }
         public bool AllG1Select
         {
-            get { return GroupSelect == 1; }
+            get { return GroupSelect == (byte)Models.IncomGroupType.G1; }
             // Setting false leaves the selection as it is; only the option being checked changes
             // it.
-            set { if (value) GroupSelect = 1;
+            set { if (value) GroupSelect = (byte)Models.IncomGroupType.G1;
                 OnPropertyChanged("AllG1Select");
             }
         }
         public bool AllG2Select
         {
-            get { return GroupSelect == 2; }
-            set { if (value) GroupSelect = 2;
+            get { return GroupSelect == (byte)Models.IncomGroupType.G2; }
+            set { if (value) GroupSelect = (byte)Models.IncomGroupType.G2;
                 OnPropertyChanged("AllG2Select");
             }
         }
@@ -31,7 +31,7 @@ namespace WX_CX200.ViewModels
         public SysAllChangeGroupViewModel(Window _wnd)
         {
             // Group one is preselected when the dialog opens.
-            GroupSelect = 1;
+            GroupSelect = (byte)Models.IncomGroupType.G1;
             OkCmd = new Modules.DelegateCommand(OnOkCmd);
             CancelCmd = new Modules.DelegateCommand(OnCancelCmd);
             _WndHdl = _wnd;

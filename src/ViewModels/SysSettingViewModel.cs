@@ -343,13 +343,13 @@ namespace WX_CX200.ViewModels
         {
             get
             {
-                return ToneVolume == DISPLAY_LOW;
+                return ToneVolume == (byte)WX_CX200.Models.ToneVolume.LOW;
             }
             set
             {
                 if (value == true)
                 {
-                    ToneVolume = DISPLAY_LOW;
+                    ToneVolume = (byte)WX_CX200.Models.ToneVolume.LOW;
                 }
                 OnPropertyChanged("IsSelectedLow");
             }
@@ -359,13 +359,13 @@ namespace WX_CX200.ViewModels
         {
             get
             {
-                return ToneVolume == DISPLAY_HIGH;
+                return ToneVolume == (byte)WX_CX200.Models.ToneVolume.MID;
             }
             set
             {
                 if (value == true)
                 {
-                    ToneVolume = DISPLAY_HIGH;
+                    ToneVolume = (byte)WX_CX200.Models.ToneVolume.MID;
                 }
                 OnPropertyChanged("IsSelectedMid");
             }
@@ -375,13 +375,13 @@ namespace WX_CX200.ViewModels
         {
             get
             {
-                return ToneVolume == 3;
+                return ToneVolume == (byte)WX_CX200.Models.ToneVolume.HIGH;
             }
             set
             {
                 if (value == true)
                 {
-                    ToneVolume = 3;
+                    ToneVolume = (byte)WX_CX200.Models.ToneVolume.HIGH;
                 }
                 OnPropertyChanged("IsSelectedHigh");
             }
@@ -391,13 +391,13 @@ namespace WX_CX200.ViewModels
         {
             get
             {
-                return this.BeepOffOn == 0;
+                return this.BeepOffOn == (byte)WX_CX200.Models.BeepOffOn.OFF;
             }
             set
             {
                 if (value)
                 {
-                    this.BeepOffOn = 0;
+                    this.BeepOffOn = (byte)WX_CX200.Models.BeepOffOn.OFF;
                 }
                 this.OnPropertyChanged("IsSelectedBeepOff");
             }
@@ -407,13 +407,13 @@ namespace WX_CX200.ViewModels
         {
             get
             {
-                return this.BeepOffOn == 1;
+                return this.BeepOffOn == (byte)WX_CX200.Models.BeepOffOn.ON;
             }
             set
             {
                 if (value)
                 {
-                    this.BeepOffOn = 1;
+                    this.BeepOffOn = (byte)WX_CX200.Models.BeepOffOn.ON;
                 }
                 this.OnPropertyChanged("IsSelectedBeepOn");
             }
@@ -423,12 +423,12 @@ namespace WX_CX200.ViewModels
         #region DNR:Incom RadioButton
         public bool IsSelectedDNROff
         {
-            get { return (this.IncomDNR == 0); }
+            get { return (this.IncomDNR == DISPLAY_OFF); }
             set
             {
                 if (value)
                 {
-                    this.IncomDNR = 0;
+                    this.IncomDNR = DISPLAY_OFF;
                 }
                 this.OnPropertyChanged("IsSelectedDNROff");
             }
@@ -436,12 +436,12 @@ namespace WX_CX200.ViewModels
 
         public bool IsSelectedDNRLow
         {
-            get { return this.IncomDNR == 1; }
+            get { return this.IncomDNR == DISPLAY_LOW; }
             set 
             {
                 if (value)
                 {
-                    this.IncomDNR = 1;
+                    this.IncomDNR = DISPLAY_LOW;
                 }
                 this.OnPropertyChanged("IsSelectedDNRLow");
             }
@@ -449,12 +449,12 @@ namespace WX_CX200.ViewModels
 
         public bool IsSelectedDNRHigh
         {
-            get { return this.IncomDNR == 2; }
+            get { return this.IncomDNR == DISPLAY_HIGH; }
             set 
             {
                 if (value)
                 {
-                    this.IncomDNR = 2;
+                    this.IncomDNR = DISPLAY_HIGH;
                 }
                 this.OnPropertyChanged("IsSelectedDNRHigh");
             }
@@ -496,7 +496,7 @@ namespace WX_CX200.ViewModels
             WX_CX200ServiceModel.Instance.LineInOutSettingResult += evtLineSettingResult;
             WX_CX200ServiceModel.Instance.ChangeToneVolumeResult += evtSendToneVolumeSettingResult;
             WX_CX200ServiceModel.Instance.DNRSettingResult += evtSendIncomDNRResult;
-            WX_CX200ServiceModel.Instance.CSTxPowerSettingResult += evtSendCSTxPowerSetting;
+            WX_CX200ServiceModel.Instance.CSTxPowerSettingResult += evtSendCSTxPowerSettingResult;
             //EndRegion
         }
         ~SysSettingViewModel()
@@ -507,7 +507,7 @@ namespace WX_CX200.ViewModels
             WX_CX200ServiceModel.Instance.LineInOutSettingResult -= evtLineSettingResult;
             WX_CX200ServiceModel.Instance.ChangeToneVolumeResult -= evtSendToneVolumeSettingResult;
             WX_CX200ServiceModel.Instance.DNRSettingResult -= evtSendIncomDNRResult;
-            WX_CX200ServiceModel.Instance.CSTxPowerSettingResult -= evtSendCSTxPowerSetting;
+            WX_CX200ServiceModel.Instance.CSTxPowerSettingResult -= evtSendCSTxPowerSettingResult;
 
             //イベント用メソッド削除
             AllGroupSettingCmd = null;
@@ -539,16 +539,16 @@ namespace WX_CX200.ViewModels
             // 0xFF from the dialog means nothing was chosen, and the list is left unchanged.
             if (AllChangeGrpVM.GroupSelect != 0xFF)
             {
-                bool val = false;
+                bool changed = false;
                 for(int i = 0; i < this.SysIncomList.Count; i++)
                 {
                     if (this.SysIncomList[i].Group != Group)
                     {
                         this.SysIncomList[i].Group = Group;
-                        val = true;
+                        changed = true;
                     }
                 }
-                if (val && !this.IsGrpModify)
+                if (changed && !this.IsGrpModify)
                 {
                     this.IsGrpModify = true;
                 }
@@ -569,16 +569,16 @@ namespace WX_CX200.ViewModels
             // 0xFF from the dialog means nothing was chosen, and handset power is left unchanged.
             if (AllChangeTxPowerVM.TxPowerSelect != 0xFF)
             {
-                bool val = false;
+                bool changed = false;
                 for (int i = 0; i < this.CSSettingList.Count; i++)
                 {
                     if (this.CSSettingList[i].TxPower != TxPower)
                     {
                         this.CSSettingList[i].TxPower = TxPower;
-                        val = true;
+                        changed = true;
                     }
                 }
-                if (val && !this.IsSysModify)
+                if (changed && !this.IsSysModify)
                 {
                     this.IsSysModify = true;
                 }
@@ -695,21 +695,21 @@ namespace WX_CX200.ViewModels
             }
 
             // Fixed at 100 slots; an IncomNo above 100 would overflow the index.
-            byte[] incomGrp = new byte[100];
+            byte[] incomGrp = new byte[Define.INCOM_MAX_ID];
             // SettingGrps records what was sent, keyed by unit number, so the result handler can
             // match each reply back to its list row; it is cleared first so a retry does not hit
             // duplicate keys on Add.
             WX_CX200.Models.WX_CX200ServiceModel.Instance.SettingGrps.Clear();
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < Define.INCOM_MAX_ID; i++)
             {
-                incomGrp[i] = (byte)0;
+                incomGrp[i] = 0;
             }
 
             for (int i = 0; i < this._IncomSettings.Count; i++)
             {
-                if (this._IncomSettings[i].Group == 2)
+                if (this._IncomSettings[i].Group == (byte)IncomGroupType.G2)
                 {
-                    incomGrp[this._IncomSettings[i].IncomNo - 1] = (byte)1;
+                    incomGrp[this._IncomSettings[i].IncomNo - 1] = 1;
                 }
                 WX_CX200.Models.WX_CX200ServiceModel.Instance.SettingGrps.Add(this._IncomSettings[i].IncomNo,this._IncomSettings[i].Group);
             }
@@ -729,16 +729,16 @@ namespace WX_CX200.ViewModels
                 case ResponseResult.Success:
                     foreach(KeyValuePair<int,int> settingGrps in WX_CX200.Models.WX_CX200ServiceModel.Instance.SettingGrps)
                     {
-                        var VM = this._IncomSettings.ToList<SysGroupSettingDataModel>().Find(x => x.IncomNo == settingGrps.Key);
-                        if (VM != null)
+                        var incomRow = this._IncomSettings.ToList<SysGroupSettingDataModel>().Find(x => x.IncomNo == settingGrps.Key);
+                        if (incomRow != null)
                         {
-                            if (VM.IsModify)
+                            if (incomRow.IsModify)
                             {
-                                if (VM.Group != SettingDataModel.Instance.IncomInfoLst[VM.IncomNo - 1].Group)
+                                if (incomRow.Group != SettingDataModel.Instance.IncomInfoLst[incomRow.IncomNo - 1].Group)
                                 {
-                                    VM.Group = SettingDataModel.Instance.IncomInfoLst[VM.IncomNo - 1].Group;
+                                    incomRow.Group = SettingDataModel.Instance.IncomInfoLst[incomRow.IncomNo - 1].Group;
                                 }
-                                VM.IsModify = false;
+                                incomRow.IsModify = false;
                             }
                             else
                             {
@@ -747,8 +747,8 @@ namespace WX_CX200.ViewModels
                             // UpdateData is run on the UI thread with Invoke, waiting for each
                             // call, so both selection bindings refresh before the flags are
                             // cleared below.
-                            Application.Current.Dispatcher.Invoke(new Action<string>(VM.UpdateData), "IsG1Select");
-                            Application.Current.Dispatcher.Invoke(new Action<string>(VM.UpdateData), "IsG2Select");
+                            Application.Current.Dispatcher.Invoke(new Action<string>(incomRow.UpdateData), "IsG1Select");
+                            Application.Current.Dispatcher.Invoke(new Action<string>(incomRow.UpdateData), "IsG2Select");
                         }
                     }
 
@@ -779,7 +779,7 @@ namespace WX_CX200.ViewModels
             {
                 byte[] LineInPattern = new byte[3];
                 // Entries not filled from LineInInfoLst stay 0xFF.
-                byte[] LineInInfo = new byte[3] { 0xFF, 0xFF, 0xFF };
+                byte[] noiseGate = new byte[3] { 0xFF, 0xFF, 0xFF };
 
                 for (int i = 0; i < this._LineInSettings.Count; i++)
                 {
@@ -791,22 +791,22 @@ namespace WX_CX200.ViewModels
                     {
                         if ((this._LineInSettings[i].DistributionTarget & 0x01) > 0)
                         {
-                            LineInPattern[i] |= (byte)0x02;
+                            LineInPattern[i] |= 0x02;
                         }
                         if ((this._LineInSettings[i].DistributionTarget & 0x02) > 0)
                         {
-                            LineInPattern[i] |= (byte)0x04;
+                            LineInPattern[i] |= 0x04;
                         }
                     }
                     if ((this._LineInSettings[i].DistributionTarget & 0x04) > 0)
                     {
-                        LineInPattern[i] |= (byte)0x08;
+                        LineInPattern[i] |= 0x08;
                     }
                 }
 
                 for (int i = 0; i < SettingDataModel.Instance.LineInInfoLst.Count(); i++)
                 {
-                    LineInInfo[i] = SettingDataModel.Instance.LineInInfoLst[i].NoiseGate;
+                    noiseGate[i] = SettingDataModel.Instance.LineInInfoLst[i].NoiseGate;
                 }
 
                 byte[] linePattern = new byte[3];
@@ -822,7 +822,7 @@ namespace WX_CX200.ViewModels
                     }
                 }
 
-                WX_CX200.Models.WX_CX200ServiceModel.Instance.LineInOutSetting(LineInPattern, LineInInfo, linePattern, CommonSelectFunctionViewModel.ViewFunction.SysSetting);
+                WX_CX200.Models.WX_CX200ServiceModel.Instance.LineInOutSetting(LineInPattern, noiseGate, linePattern, CommonSelectFunctionViewModel.ViewFunction.SysSetting);
             }
         }
 
@@ -999,7 +999,7 @@ namespace WX_CX200.ViewModels
         /// On success the row takes the stored TxPower, is unmarked, and the next modified handset
         /// is sent; the lock is released once none remain.
         /// </summary>
-        private void evtSendCSTxPowerSetting(ResponseResult _resRet, int _csNo)
+        private void evtSendCSTxPowerSettingResult(ResponseResult _resRet, int _csNo)
         {
             switch (_resRet)
             {
@@ -1298,7 +1298,7 @@ namespace WX_CX200.ViewModels
             {
                 if (this._CSSettings[i].CSNo == id)
                 {
-                    if (ManagementDataModel.Instance.CSInfoLst[id - 1].CSStatus != 0)
+                    if (ManagementDataModel.Instance.CSInfoLst[id - 1].CSStatus != (byte)CSConnect.Unconnected)
                     {
                         return;
                     }
@@ -1462,18 +1462,18 @@ namespace WX_CX200.ViewModels
 
         private void UpdateCSConnect(byte id)
         {
-            bool flg = false;
+            bool found = false;
             for (int i = 0; i < this._CSSettings.Count; i++)
             {
                 if (this._CSSettings[i].CSNo == id)
                 {
                     this._CSSettings[i].Update();
-                    flg = true;
+                    found = true;
                     break;
                 }
             }
             //一覧に該当CSNoの子機が無い場合追加する
-            if (!flg)
+            if (!found)
             {
                 this.addCS(id);
             }
@@ -1544,8 +1544,8 @@ namespace WX_CX200.ViewModels
                     {
                         break;
                     }
-                    byte csId_changeName = (byte)_obj;
-                    Application.Current.Dispatcher.BeginInvoke(new Action<byte>(this.UpdateCSConnect), csId_changeName);
+                    byte csId_connect = (byte)_obj;
+                    Application.Current.Dispatcher.BeginInvoke(new Action<byte>(this.UpdateCSConnect), csId_connect);
                     break;
                 case UpdateType.OperationModeSettingResultRsp:
                     Application.Current.Dispatcher.BeginInvoke(new Action(() =>

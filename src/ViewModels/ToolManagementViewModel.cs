@@ -224,7 +224,7 @@ namespace WX_CX200.ViewModels
         }
         private void CloseRestorationCUCommunicationDialog()
         {
-            if ((_RestorationCUCommunicationDialogHandler != null) && (_RestorationCUCommunicationDialogHandler != null))
+            if (_RestorationCUCommunicationDialogHandler != null)
             {
                 _RestorationCUCommunicationDialogHandler.DialogClose();
             }
@@ -280,7 +280,7 @@ namespace WX_CX200.ViewModels
         }
         private void CloseWaitRebootDialog()
         {
-            if ((_WaitRebootDialogHandler != null) && (_WaitRebootDialogHandler != null))
+            if (_WaitRebootDialogHandler != null)
             {
                 _WaitRebootDialogHandler.DialogClose();
             }
