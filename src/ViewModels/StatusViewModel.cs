@@ -946,8 +946,8 @@ namespace WX_CX200.ViewModels
                                 m.UpdateItem("Group");
                             }
 
-                            // With no grouping only the all view is kept, so a group view is switched
-                            // back.
+                            // With no grouping only the all view is kept, so a group view is
+                            // switched back.
                             if (WX_CX200.Models.SettingDataModel.Instance.SystemSetting.Mode == (byte)GroupOperationMode.None && !this.IsAllDisp)
                             {
                                 this.IsAllDisp = true;
